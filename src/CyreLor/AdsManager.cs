@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace CyreLor
+{
+    public class AdsManager : StaticBehaviour, IADS
+    {
+        [SerializeField] private bool debug;
+        [SerializeField] private string iOSId = "";
+        [SerializeField] private string androidId = "";
+
+        public override StaticType StaticType => StaticType.AdsUnity;
+
+        public Action<string, bool> OnAdsComplete { get; set; }
+
+        private Dictionary<string, AdsPlacement> placements;
+        /// <summary>
+        /// Created empty on first use and filled only by ShowAds.
+        /// </summary>
+        private Dictionary<string, AdsPlacement> Placements
+        {
+            get
+            {
+                if (placements == null)
+                {
+                    placements = new Dictionary<string, AdsPlacement>();
+                }
+
+                return placements;
+            }
+        }
+
+        public void Init()
+        {
+            
+        }
+
+        public bool AdAvailable(string placementId)
+        {
+            return false;
+        }
+
+        public void ShowAds(string placementId, Action<bool> action = null)
+        {
+            AdsPlacement placement = null;
+            // Any id is accepted: an unknown one gets a new placement cached for reuse.
+            if (!Placements.TryGetValue(placementId, out placement))
+            {
+                placement = new AdsPlacement(placementId);
+                Placements[placementId] = placement;
+            }
+            // This overwrites the earlier handler, so a second ShowAds before completion drops the
+            // first caller's action.
+            placement.OnAdsComplete = (placeId, result) =>
+            {
+                Action<string, bool> onAdsComplete;
+                if ((onAdsComplete = OnAdsComplete) != null)
+                    onAdsComplete(placeId, result);
+                if (action != null)
+                    action(result);
+            };
+            placement.Show();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// Per-id entry created on demand by AdsManager, holding the completion handler for that id.
+    /// </summary>
+    [Serializable]
+    public class AdsPlacement
+    {
+        [SerializeField] private string placementId;
+        public Action<string, bool> OnAdsComplete { get; set; }
+
+        public AdsPlacement()
+        {
+
+        }
+        public AdsPlacement(string placementId)
+        {
+            this.placementId = placementId;
+        }
+
+        public void Show()
+        {
+        }
+    }
+}
