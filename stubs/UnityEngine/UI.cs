@@ -1,0 +1,123 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI, UnityEngine.Events, UIBehaviour,
+// RectOffset): components that keep their values and call their listeners, with no layout or
+// drawing (not the real engine). See README.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+  public delegate void UnityAction();
+
+  /// <summary>Listeners added at run time are not copied by Instantiate, as in the engine.</summary>
+  [Serializable]
+  public class UnityEvent
+  {
+    readonly List<UnityAction> calls = new List<UnityAction>();
+    public void AddListener(UnityAction call) => calls.Add(call);
+    public void RemoveListener(UnityAction call) => calls.Remove(call);
+    public void RemoveAllListeners() => calls.Clear();
+    public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+  }
+}
+
+namespace UnityEngine.EventSystems
+{
+  /// <summary>Base of the UI components; adding one turns the Transform into a RectTransform.</summary>
+  [RequireComponent(typeof(RectTransform))]
+  public abstract class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine
+{
+  [Serializable]
+  public class RectOffset
+  {
+    [SerializeField] int m_Left, m_Right, m_Top, m_Bottom;
+    public RectOffset() { }
+    public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
+    public int left { get => m_Left; set => m_Left = value; }
+    public int right { get => m_Right; set => m_Right = value; }
+    public int top { get => m_Top; set => m_Top = value; }
+    public int bottom { get => m_Bottom; set => m_Bottom = value; }
+  }
+}
+
+namespace UnityEngine.UI
+{
+  public abstract class Graphic : UIBehaviour
+  {
+    [SerializeField] Color m_Color = Color.white;
+    public virtual Color color { get => m_Color; set => m_Color = value; }
+    public RectTransform rectTransform => transform as RectTransform;
+  }
+
+  public abstract class MaskableGraphic : Graphic { }
+
+  public class Image : MaskableGraphic
+  {
+    [SerializeField] Sprite m_Sprite;
+    [SerializeField] float m_FillAmount = 1;
+    Sprite m_OverrideSprite;
+    public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+    /// <summary>Shown instead of sprite when set; reads back sprite when not.</summary>
+    public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
+    public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+  }
+
+  public class Selectable : UIBehaviour
+  {
+    [SerializeField] bool m_Interactable = true;
+    public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+  }
+
+  public class Button : Selectable
+  {
+    [Serializable] public class ButtonClickedEvent : UnityEvent { }
+    [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+    public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+  }
+
+  public class Slider : Selectable
+  {
+    [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
+    public float minValue { get => m_MinValue; set => m_MinValue = value; }
+    public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
+    /// <summary>Kept between minValue and maxValue.</summary>
+    public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
+  }
+
+  /// <summary>Keeps its settings; nothing scrolls.</summary>
+  public class ScrollRect : UIBehaviour
+  {
+    [SerializeField] RectTransform m_Content;
+    public RectTransform content { get => m_Content; set => m_Content = value; }
+    public Vector2 normalizedPosition { get; set; }
+  }
+
+  public class ToggleGroup : UIBehaviour
+  {
+    [SerializeField] bool m_AllowSwitchOff;
+    public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+  }
+
+  /// <summary>Layout groups keep their settings; children are not laid out.</summary>
+  public abstract class LayoutGroup : UIBehaviour
+  {
+    [SerializeField] protected RectOffset m_Padding = new RectOffset();
+    public RectOffset padding { get => m_Padding; set => m_Padding = value; }
+  }
+
+  public class GridLayoutGroup : LayoutGroup
+  {
+    public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+    [SerializeField] Vector2 m_CellSize = new Vector2(100, 100), m_Spacing;
+    [SerializeField] Constraint m_Constraint;
+    [SerializeField] int m_ConstraintCount = 2;
+    public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
+    public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
+    public Constraint constraint { get => m_Constraint; set => m_Constraint = value; }
+    public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Math.Max(1, value); }
+  }
+}

@@ -1,0 +1,37 @@
+using CyreLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace CyreLor.Tests
+{
+  public class GridAutoLayoutTests
+  {
+    // Rect 420 x 300, padding left/right 10, top/bottom 20, spacing (8, 6), 4 columns.
+    // Width size: (420 - 2 * (10 + 10)) / 4 - (8 / 4 - 1) = 95 - 1 = 94.
+    // Height size: (300 - (20 + 20)) / maxRows - (6 / maxRows - 1); 2 rows: 130 - 2 = 128, 4 rows: 65 - 0.5 = 64.5.
+    [Theory]
+    [InlineData(-1, 94f)]
+    [InlineData(2, 94f)]
+    [InlineData(4, 64.5f)]
+    public void CellSizeIsSetOneFrameAfterStart(int maxRows, float expected)
+    {
+      EngineHost.Reset();
+      var go = new GameObject("grid");
+      var grid = go.AddComponent<GridLayoutGroup>();
+      ((RectTransform)go.transform).sizeDelta = new Vector2(420, 300);
+      grid.padding = new RectOffset(10, 10, 20, 20);
+      grid.spacing = new Vector2(8, 6);
+      grid.constraintCount = 4;
+      var layout = go.AddComponent<GridAutoLayout>();
+      EngineHost.SetField(layout, "gridLayout", grid);
+      EngineHost.SetField(layout, "maxRows", maxRows);
+
+      EngineHost.Frame(); // Start runs; its coroutine waits one frame
+      Assert.Equal(new Vector2(100, 100), grid.cellSize);
+      EngineHost.Frame();
+      Assert.Equal(new Vector2(expected, expected), grid.cellSize);
+      Assert.Empty(EngineHost.Errors);
+    }
+  }
+}
