@@ -106,6 +106,7 @@ namespace UnityEngine
     internal static readonly Dictionary<string, Sprite> blanks = new Dictionary<string, Sprite>();
     internal static string Norm(string path) => (path ?? "").Replace('\\', '/').Trim().Trim('/');
     public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+    public static Object Load(string path) => Load(path, typeof(Object));
     public static Object Load(string path, Type type)
     {
       var key = Norm(path);
