@@ -40,6 +40,7 @@ namespace CyreLor.UI
         Debug.LogError("itemType == UIItemType.None", this);
         return;
       }
+      UpdateAll();
     }
 
     protected void UpdateAll()

@@ -52,6 +52,7 @@ namespace CyreLor.UI
     protected override void AfterShow(params object[] parameters)
     {
       base.AfterShow(parameters);
+      UpdateCurrent(); UpdateBest();
       // First parameter tells whether a revive is offered.
       var revive = parameters.Get<bool>(0);
       reviveButtonPlacer.gameObject.SetActive(revive);

@@ -28,6 +28,8 @@ namespace CyreLor.UI
 
     private void UpdateInfo()
     {
+      items?.ForEach(item => item.DestroySelf());
+      items = DrawItems<IUIItem>(placer, GetRefs<ReferenceCollection>(ReferenceType.RewardPlaces), UIItemType.ItemRewardPlace);
     }
   }
 }

@@ -1,0 +1,44 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CyreLor.UI
+{
+  /// <summary>
+  /// One day of the daily bonus list: its reward's icon and amount, and whether the day is taken,
+  /// today's or still to come. Its day is its place in the list.
+  /// </summary>
+  public class ItemDailyBonusCrowd : UIBase, IUIItem
+  {
+    [SerializeField] Image icon;
+    [SerializeField] TextMeshProUGUI amount;
+    [SerializeField] GameObject received;
+    [SerializeField] GameObject today;
+
+    public int ID { get; set; }
+    public UIItemType ItemType => UIItemType.ItemDailyBonus;
+
+    /// <summary>Parameters: the rewards counter's value and the day's reward.</summary>
+    public void Initialize(params object[] parameters)
+    {
+      var reward = parameters.Get<ReferenceRewardUniversal>(0);
+      icon.sprite = ResourcesLoader.Load<Sprite>(reward.Icon);
+      amount.text = reward.GetAmountString(Payer);
+      ShowState(parameters.Int(0));
+    }
+
+    /// <summary>Shows the day's reward as taken.</summary>
+    public void Get() => ShowState(transform.GetSiblingIndex() + 1);
+
+    private void ShowState(int counter)
+    {
+      int day = transform.GetSiblingIndex();
+      received.SetActive(day < counter);
+      today.SetActive(day == counter);
+    }
+
+    public void Move(int index) => transform.SetSiblingIndex(index);
+
+    public void DestroySelf() => Destroy(gameObject);
+  }
+}
