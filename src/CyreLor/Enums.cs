@@ -20,7 +20,8 @@ namespace CyreLor
   public enum ReferenceType
   {
     None, Resources, Longs, Bools, Strings, RewardsCounter, Purchases, Scenes, Units, Towers, Actions, Farm,
-    FarmRescue, Faculty, Tutorials, Slots, Silos, TimeBonuses
+    FarmRescue, Faculty, Tutorials, Slots, Silos, TimeBonuses,
+    Plants
   }
 
   /// <summary>Kinds of UI list items; each is a prefab under <see cref="ExtensionMethods.ItemsPath"/>.</summary>

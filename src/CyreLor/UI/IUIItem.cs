@@ -8,7 +8,6 @@ namespace CyreLor.UI
     int ID { get; set; }
     UIItemType ItemType { get; }
     void Initialize(params object[] parameters);
-    void Move(int index);
     void DestroySelf();
   }
 

@@ -6,7 +6,7 @@ namespace CyreLor.FARM
     /// Farm profile data; its linked collections and services are fetched lazily on first access
     /// and then cached.
     /// </summary>
-    public class DataFaculty : DataCollection, ISubscriber
+    public partial class DataFaculty : DataCollection, ISubscriber
     {
         private DataTutorials tutorials;
         private DataTutorial tutorial;
@@ -124,6 +124,7 @@ namespace CyreLor.FARM
         protected override void Init()
         {
             base.Init();
+            this.LoadCollections(null);
 
             // UI and daily-bonus subscriptions are added in Init, but the rank-system one only in
             // Extract, so it happens only when saved data is loaded.
@@ -133,18 +134,20 @@ namespace CyreLor.FARM
 
         protected override void Extract(Dictionary<string, object> fullData)
         {
-            base.Extract(fullData);
+            base.Extract(this.LoadCollections(fullData));
 
             ExtensionsBase.AddSubscriber(StaticType.RankSystem, this);
         }
 
         public override Dictionary<string, object> Serialize()
         {
-            return base.Serialize();
+            return this.SaveCollections(base.Serialize());
         }
 
         public void Reaction(Message message, params object[] parameters)
         {
+            if (message == Message.TutorialStepComplete)
+                this.Tutorial.Complete(parameters.Get<long>(0));
         }
     }
 }

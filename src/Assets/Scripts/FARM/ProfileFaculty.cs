@@ -16,6 +16,7 @@ namespace CyreLor.FARM
             List<DataCollection> collections = base.GetCollections();
             collections.Add(this.purchases);
             collections.Add(this.faculty);
+            collections.AddRange(this.faculty.Collections);
 
             return collections;
         }

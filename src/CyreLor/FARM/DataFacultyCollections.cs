@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+namespace CyreLor.FARM
+{
+  /// <summary>
+  /// The farm's own collections: the profile serves them by their type, and they are saved inside
+  /// the farm's data, each under its type's name.
+  /// </summary>
+  public partial class DataFaculty
+  {
+    private readonly List<DataCollection> collections = new List<DataCollection> { new DataTutorials() };
+
+    public List<DataCollection> Collections => collections;
+
+    private static string Key(DataCollection collection) => collection.Type.ToString().ToLowerInvariant();
+
+    /// <summary>Loads each collection from the saved farm data (none: from the references) and gives back the rest.</summary>
+    private Dictionary<string, object> LoadCollections(Dictionary<string, object> saved)
+    {
+      var rest = saved == null ? null : new Dictionary<string, object>(saved);
+      foreach (var collection in collections)
+      {
+        collection.Load(Key(collection), saved);
+        rest?.Remove(Key(collection));
+      }
+      return rest;
+    }
+
+    private Dictionary<string, object> SaveCollections(Dictionary<string, object> data)
+    {
+      foreach (var collection in collections) data[Key(collection)] = collection.Serialize();
+      return data;
+    }
+  }
+
+  /// <summary>The farm's configuration: the references of its own datas.</summary>
+  public class ReferenceFaculty : ReferenceCollection
+  {
+  }
+}
