@@ -1,5 +1,7 @@
 namespace CyreLor.FARM
 {
+    using CyreLor.UI;
+
     /// <summary>
     /// One shop entry built around a bonus grade, action, time warp or store purchase; exactly one
     /// of these is set per constructor.
