@@ -6,6 +6,7 @@ using System.Collections;
 using System.Linq;
 using NTC.Global.Pool;
 using UnityEngine.UI;
+using CyreLor.UI;
 
 namespace CyreLor.ROADRESQUE
 {
