@@ -37,16 +37,17 @@ namespace CyreLor
         protected override void Awake()
         {
             base.Awake();
+            Init();
         }
 
         public void Init()
         {
-            
+            foreach (var placement in Placements.Values) placement.Load(gameObject);
         }
         
         public bool AdAvailable(string placementId)
         {
-            return false;
+            return Placements.TryGetValue(placementId, out var placement) && placement.Ready;
         }
 
         /// <summary>

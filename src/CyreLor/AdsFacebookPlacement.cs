@@ -1,4 +1,5 @@
 using System;
+using AudienceNetwork;
 using UnityEngine;
 
 namespace CyreLor
@@ -19,6 +20,8 @@ namespace CyreLor
         
         public string PlacementId => placementId;
         public bool Ready { get; set; }
+        private InterstitialAd interstitialAd;
+        private RewardedVideoAd rewardedVideoAd;
 
         public AdsFacebookPlacement()
         {
@@ -34,6 +37,20 @@ namespace CyreLor
             // Skips placements switched off in the inspector, and skips all loading in the editor.
             if (!available) return;
             if (Application.isEditor) return;
+            var id = (Application.platform == RuntimePlatform.IPhonePlayer) ? facebookPlacementIOsId : facebookPlacementId;
+            Action closed = () => { Ready = false; Load(gameObject); };
+            if (type == AdType.Rewarded)
+            {
+                rewardedVideoAd = new RewardedVideoAd(id) { RewardedVideoAdDidLoad = () => Ready = true, RewardedVideoAdDidClose = closed };
+                rewardedVideoAd.RewardedVideoAdComplete = () => OnAdsComplete?.Invoke(placementId, true);
+                rewardedVideoAd.LoadAd();
+            }
+            else
+            {
+                interstitialAd = new InterstitialAd(id) { InterstitialAdDidLoad = () => Ready = true };
+                interstitialAd.InterstitialAdDidClose = () => { closed(); OnAdsComplete?.Invoke(placementId, true); };
+                interstitialAd.LoadAd();
+            }
         }
 
         public void Show(GameObject gameObject)
@@ -51,11 +68,11 @@ namespace CyreLor
         }
         public void ShowInterstial(GameObject gameObject)
         {
-
+            if (interstitialAd == null || !interstitialAd.Show()) OnAdsComplete?.Invoke(placementId, false);
         }
         public void ShowRewarded(GameObject gameObject)
         {
-            
+            if (rewardedVideoAd == null || !rewardedVideoAd.Show()) OnAdsComplete?.Invoke(placementId, false);
         }
     }
 }

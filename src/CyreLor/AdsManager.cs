@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 namespace CyreLor
 {
@@ -31,14 +32,16 @@ namespace CyreLor
             }
         }
 
+        protected override void Awake() { base.Awake(); Init(); }
+
         public void Init()
         {
-            
+            Advertisement.Initialize((Application.platform == RuntimePlatform.IPhonePlayer) ? iOSId : androidId, debug);
         }
 
         public bool AdAvailable(string placementId)
         {
-            return false;
+            return Advertisement.IsReady(placementId);
         }
 
         public void ShowAds(string placementId, Action<bool> action = null)

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 namespace CyreLor
 {
@@ -23,6 +24,7 @@ namespace CyreLor
 
         public void Show()
         {
+            Advertisement.Show(placementId, new ShowOptions { resultCallback = result => OnAdsComplete?.Invoke(placementId, result == ShowResult.Finished) });
         }
     }
 }

@@ -11,11 +11,13 @@ namespace CyreLor
         protected override void Awake()
         {
             base.Awake();
+            Amplitude.getInstance().init(id);
         }
 
         public override void SendEvent(string eventName, Dictionary<string, object> data)
         {
             base.SendEvent(eventName, data);
+            Amplitude.getInstance().logEvent(eventName, data);
         }
 
         public override void SendPurchase(IInAppItem item)
