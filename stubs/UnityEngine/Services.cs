@@ -44,6 +44,8 @@ namespace UnityEngine
     public static SystemLanguage systemLanguage => EngineHost.Language;
     public static string version => "1.0";
     public static void Quit() => EngineHost.Quit();
+    /// <summary>No browser here: the URL is logged.</summary>
+    public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
   }
 
   /// <summary>Mouse buttons are held and released by the host (EngineHost.HoldMouse); no keys or touches.</summary>

@@ -20,6 +20,16 @@ namespace UnityEngine.Events
     public void RemoveAllListeners() => calls.Clear();
     public void Invoke() { foreach (var c in calls.ToArray()) c(); }
   }
+
+  public delegate void UnityAction<T0>(T0 arg0);
+
+  [Serializable]
+  public class UnityEvent<T0>
+  {
+    readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+    public void AddListener(UnityAction<T0> call) => calls.Add(call);
+    public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
+  }
 }
 
 namespace UnityEngine.EventSystems
@@ -100,6 +110,31 @@ namespace UnityEngine.UI
   {
     [SerializeField] bool m_AllowSwitchOff;
     public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+    readonly List<Toggle> m_Toggles = new List<Toggle>();
+    internal void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
+    internal void NotifyToggleOn(Toggle on) { foreach (var t in m_Toggles.ToArray()) if (t != on && t != null) t.isOn = false; }
+  }
+
+  /// <summary>Turning a toggle on turns the others of its group off; each change calls onValueChanged.</summary>
+  public class Toggle : Selectable
+  {
+    [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+    [SerializeField] bool m_IsOn;
+    [SerializeField] ToggleGroup m_Group;
+    [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
+    public ToggleEvent onValueChanged => m_OnValueChanged;
+    public ToggleGroup group { get => m_Group; set { m_Group = value; if (value != null) value.RegisterToggle(this); } }
+    public bool isOn
+    {
+      get => m_IsOn;
+      set
+      {
+        if (m_IsOn == value) return;
+        m_IsOn = value;
+        if (value && m_Group != null) m_Group.NotifyToggleOn(this);
+        m_OnValueChanged.Invoke(value);
+      }
+    }
   }
 
   /// <summary>Layout groups keep their settings; children are not laid out.</summary>
