@@ -7,6 +7,7 @@ namespace CyreLor.HERO
     using UnityEngine.UI;
     using TMPro;
     using GDB.UI;
+    using CyreLor.UI;
     
     /// <summary>
     /// Skin browser window: keeps one list item per hero unit, tracks the selected index, and on
@@ -188,7 +189,7 @@ namespace CyreLor.HERO
                 {
                     if (((DataUnitHero)one).Available(this.Payer))
                     {
-                        return one.Reference.Order.CompareTo(two.Reference.Order);
+                        return ((DataUnitHero)one).Reference.Order.CompareTo(((DataUnitHero)two).Reference.Order);
                     }
                     return 1;
                 }
@@ -196,7 +197,7 @@ namespace CyreLor.HERO
                 {
                     return -1;
                 }
-                return one.Reference.Order.CompareTo(two.Reference.Order);
+                return ((DataUnitHero)one).Reference.Order.CompareTo(((DataUnitHero)two).Reference.Order);
             });
 
             for (int c = 0; c < skins.Count; c++)

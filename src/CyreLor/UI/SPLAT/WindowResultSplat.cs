@@ -94,9 +94,9 @@ namespace CyreLor.UI.SPLAT
             StaticType.UI.Reaction(Message.RequestPage, Page.NoAds);
         }
 
-        protected override void Initialize()
+        protected override void Init()
         {
-            base.Initialize();
+            base.Init();
         }
 
         protected override void AfterShow(params object[] parameters)

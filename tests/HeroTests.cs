@@ -1,0 +1,300 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CyreLor.ANIMAL;
+using CyreLor.EXTENSION;
+using CyreLor.HERO;
+using CyreLor.UI;
+using CyreLor.UI.MERGE;
+using CyreLor.UI.SPLAT;
+using GDB.UI;
+using Newtonsoft.Json;
+using Store;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static UnityEngine.EngineHost;
+
+namespace CyreLor.Tests
+{
+  // Flappy-hero menu, hero skins, merge panel and splat result window.
+  public class HeroTests
+  {
+    // An ad provider whose shown ad is watched when the test says so (a real ad ends later); it
+    // also hears what the UI static passes on.
+    class Ads : StaticBehaviour, IADS
+    {
+      public override StaticType StaticType => StaticType.AdsIronSource;
+      public Action<string, bool> OnAdsComplete { get; set; }
+      public int Shown;
+      public readonly List<Message> Heard = new List<Message>();
+      Action<bool> pending;
+      public void Init() { }
+      public bool AdAvailable(string placementId) => true;
+      public void ShowAds(string placementId, Action<bool> action = null) { Shown++; pending = action; }
+      public void Watch() => pending(true);
+      public override void Reaction(Message message, params object[] parameters) => Heard.Add(message);
+    }
+
+    Ads ads;
+    static Page CurrentPage => StaticType.UI.Instance<IUI>().CurrentPage;
+
+    static ReferenceCollection Refs(ReferenceType type, params IReference[] items) => new ReferenceCollection { Type = type, Items = items.ToList() };
+    static ReferenceValue Value(string id, object value) => new ReferenceValue { Id = id, Value = value };
+    static ReferencePriceResource Gold(double amount) => new ReferencePriceResource { ResourceId = "resources.gold", Amount = amount };
+    static T Data<T>(ReferenceType type, string id) where T : Data => type.GetData<T>(id);
+
+    // The statics a scene holds: data (profile class, references, saved JSON), UI, in-app, ads.
+    void Scene(string profile, string saved, params ReferenceCollection[] refs)
+    {
+      Reset();
+      if (saved != null) PlayerPrefs.SetString(DataManager.SaveKey, saved);
+      var container = ScriptableObject.CreateInstance<ReferencesContainerBase>();
+      SetField(container, "collections", refs.ToList());
+      var go = Inactive("statics");
+      var data = go.AddComponent<DataManager>();
+      SetField(data, "profileClass", profile);
+      SetField(data, "references", container);
+      go.AddComponent<UIManager>();
+      go.AddComponent<InAppManager>();
+      ads = go.AddComponent<Ads>();
+      go.SetActive(true);
+      StaticType.UI.AddSubscriber(ads);
+    }
+
+    // A component on a child of the owner, set into the owner's field of that name.
+    static T Part<T>(Component owner, string field) where T : Component
+    {
+      var part = new GameObject(field).AddComponent<T>();
+      part.transform.SetParent(owner.transform);
+      SetField(owner, field, part);
+      return part;
+    }
+
+    static GameObject Inactive(string name) { var go = new GameObject(name); go.SetActive(false); return go; }
+
+    // A window built inactive, its pages and fields set before it wakes.
+    static T NewWindow<T>(Page page) where T : Window
+    {
+      var window = Inactive(typeof(T).Name).AddComponent<T>();
+      SetField(window, "pages", new List<Page> { page });
+      return window;
+    }
+
+    [Fact]
+    public void FlappyMenuStartsBuildsTowerShowsShortfallAndAsksDailyBonus()
+    {
+      var grades = new[] { 150.0, 150, 0 }.Select(price => new ReferenceGradeHero { Price = Gold(price) }).ToList();
+      Scene(nameof(ProfileHero), null, Refs(ReferenceType.Resources, Value("resources.gold", 190.0)),
+        Refs(ReferenceType.Longs, Value("longs.daily.days", 0L)),
+        Refs(ReferenceType.Bools, Value("bools.rateUs", false)),
+        Refs(ReferenceType.Towers, new ReferenceTowerHero { Id = "towers.main", Grades = grades }));
+      var window = NewWindow<WindowMainMenuFlappyHero>(Page.Base);
+      var start = Part<Button>(window, "gameStart");
+      var build = Part<Button>(window, "buildButton").gameObject;
+      var caption = Part<RectTransform>(window, "buildInCaptionPlacer").gameObject;
+      var shortfall = Part<TextMeshProUGUI>(window, "buildInAmountText");
+      var cost = Part<TextMeshProUGUI>(window, "buildCostAmountText");
+      Part<Button>(Part<RateUsHelperHero>(window, "rateUsHelper"), "rateButton");
+      window.gameObject.SetActive(true);
+      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Frame();
+      var tower = Data<DataTowerHero>(ReferenceType.Towers, "towers.main");
+      var gold = Data<DataResource>(ReferenceType.Resources, "resources.gold");
+      void Build() { build.GetComponent<Button>().onClick.Invoke(); Run(0.5f); } // after the tween
+
+      start.onClick.Invoke();
+      Assert.Contains(Message.ToBattle, ads.Heard);
+      Assert.Equal((true, false, "150"), (build.activeSelf, caption.activeSelf, cost.text));
+      Build();
+      Assert.Equal((1L, 40.0), (tower.Value, gold.Value));
+      Assert.Equal((false, true, "110"), (build.activeSelf, caption.activeSelf, shortfall.text));
+      gold.Increment(110);
+      Build();
+      Assert.True(tower.Max);
+      Assert.Equal((false, false), (build.activeSelf, caption.activeSelf));
+
+      var daysBefore = Data<DataLong>(ReferenceType.Longs, "longs.daily.days");
+      daysBefore.Set(DateTime.Now.DayOfYear);
+      StaticType.UI.Reaction(Message.UpdateDaily);
+      Assert.Equal(Page.Base, CurrentPage); // already shown today
+      daysBefore.Set(DateTime.Now.DayOfYear - 1);
+      StaticType.UI.Reaction(Message.UpdateDaily);
+      Assert.Equal(Page.DailyBonus, CurrentPage);
+      Assert.Empty(EngineHost.Errors);
+    }
+
+    const string RemoveAds = "zalrarel.citygangs.removeads", Offer = "zalrarel.citygangs.offers.ironman", Knight = "hero.knight";
+    WindowSkins skins;
+    RectTransform root;
+    ScrollRect scroller;
+    TextMeshProUGUI skinName;
+
+    T Skin<T>(string field) => GetField<T>(skins, field);
+    string[] Icons => Enumerable.Range(0, root.childCount).Select(i => root.GetChild(i).GetComponent<Image>().sprite.name).ToArray();
+    void Click(string button) { Skin<Button>(button).onClick.Invoke(); Run(0.5f); } // after the tween
+
+    static void Item<T>(UIItemType type, params (string field, Type component)[] parts) where T : Component
+    {
+      var prefab = NewPrefab(type.ToString());
+      var item = prefab.AddComponent<T>();
+      foreach (var (field, component) in parts) SetField(item, field, prefab.AddComponent(component));
+      Register(ExtensionMethods.ItemsPath + type, prefab);
+    }
+
+    // Units A (order 3, free, current), B (order 1, store purchase), C (order 2, from 50 gold); 100 gold held.
+    void Skins()
+    {
+      ReferenceUnitHero Unit(string id, int order) => new ReferenceUnitHero { Id = id, Name = id, Icon = "icons/" + id, Description = id + " desc", Order = order };
+      var (a, b, c) = (Unit("A", 3), Unit("B", 1), Unit("C", 2));
+      (a.Current, b.PurchaseId, c.Unlock) = (true, Knight, Gold(50));
+      Scene(nameof(ProfileHero), null, Refs(ReferenceType.Resources, Value("resources.gold", 100.0)),
+        Refs(ReferenceType.Longs, Value("zalrarel.citygangs.removeadsDate", 0L)),
+        Refs(ReferenceType.Purchases, new[] { RemoveAds, Offer, Knight }.Select(id => (IReference)new ReferencePurchase { Id = id, BaseCost = 4.99 }).ToArray()),
+        Refs(ReferenceType.Units, a, b, c));
+      Item<ItemObjectCrowd>(UIItemType.ItemObject, ("toggle", typeof(Toggle)), ("icon", typeof(Image)));
+      Item<ItemSkinInformer>(UIItemType.ItemSkinInformer, ("icon", typeof(Image)), ("description", typeof(TextMeshProUGUI)));
+      skins = NewWindow<WindowSkins>(Page.Shop);
+      foreach (var field in new[] { "unlockNowButtonPlacer", "skinInformerPlacer", "root" }) Part<RectTransform>(skins, field);
+      foreach (var field in new[] { "purchaseButton", "scrollLeftButton", "scrollRightButton" }) Part<Button>(skins, field);
+      Part<TextMeshProUGUI>(skins, "purchaseCost");
+      skinName = Part<TextMeshProUGUI>(skins, "skinNameText");
+      Part<ToggleGroup>(skins, "skinsToggleGroup");
+      scroller = Part<DragSnapper>(skins, "dragger").gameObject.AddComponent<ScrollRect>();
+      SetField(skins, "priceShopCloseAds", new ReferencePriceAds { PlacementId = "shop_close" });
+      skins.gameObject.SetActive(true);
+      root = Skin<RectTransform>("root");
+    }
+
+    [Fact]
+    public void SkinsListsSelectsScrollsBuysAndOffersAdsOnHide()
+    {
+      Skins();
+      StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
+      Assert.Equal(new[] { "icons/C", "icons/A", "icons/B" }, Icons);
+      Assert.Equal((true, "A", 0.5f), (root.GetChild(1).GetComponent<Toggle>().isOn, skinName.text, scroller.normalizedPosition.x));
+
+      Click("scrollRightButton");
+      Click("scrollRightButton");
+      Assert.Equal(("B", 1f), (skinName.text, scroller.normalizedPosition.x)); // kept at the last
+      Click("scrollLeftButton");
+      Assert.Equal("A", skinName.text);
+
+      root.GetChild(2).GetComponent<Toggle>().isOn = true; // a click on B
+      var unlock = Skin<RectTransform>("unlockNowButtonPlacer").gameObject;
+      Assert.Equal(("B", "B desc", true, "4.99 USD"), (skinName.text, Skin<RectTransform>("skinInformerPlacer").GetComponentInChildren<TextMeshProUGUI>().text,
+        unlock.activeSelf, Skin<TextMeshProUGUI>("purchaseCost").text));
+      var knight = Data<DataPurchase>(ReferenceType.Purchases, Knight);
+      Click("purchaseButton");
+      Assert.Equal(0, knight.Count); // the store answers unpaid
+      StoreBilling.Pay(Knight);
+      Click("purchaseButton");
+      Assert.Equal((1L, false), (knight.Count, unlock.activeSelf));
+      Assert.Equal(new[] { "icons/B", "icons/C", "icons/A" }, Icons);
+
+      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      ads.Watch();
+      Assert.Equal((1, Page.RemoveAds), (ads.Shown, CurrentPage));
+      StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
+      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Assert.Equal(1, ads.Shown); // once a day
+      Assert.Empty(EngineHost.Errors);
+    }
+
+    static void Own(string purchase)
+    {
+      StoreBilling.Pay(purchase);
+      Data<DataPurchase>(ReferenceType.Purchases, purchase).Buy();
+    }
+
+    [Theory]
+    [InlineData(RemoveAds)]
+    [InlineData(Offer)]
+    public void SkinsCloseShowsNoAdWhenRemoveAdsOrOfferOwned(string owned)
+    {
+      Skins();
+      Own(owned);
+      StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
+      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Assert.Equal((0, Page.Base), (ads.Shown, CurrentPage));
+    }
+
+    [Fact]
+    public void NextUnitPanelShowsIconsLevelAndWeightedProgressAndFollowsChanges()
+    {
+      ReferenceUnitMerge Unit(long level) => new ReferenceUnitMerge { Id = "u" + level, Level = level, IconSlot = "slot/" + level, IconHidden = "hidden/" + level };
+      Scene(nameof(ProfileMerge), null, Refs(ReferenceType.Units, Unit(1), Unit(2), Unit(3)));
+      var units = ReferenceType.Units.GetDatas<DataUnitsMerge>().ItemsByLevel;
+      units[1].Set(1);
+      units[2].Set(1);
+      var panel = new GameObject("panel").AddComponent<PanelNextUnit>();
+      var current = Part<Image>(panel, "currentUnit");
+      var next = Part<Image>(panel, "nextUnit");
+      var level = Part<TextMeshProUGUI>(panel, "level");
+      var progress = Part<Slider>(panel, "progress");
+      Frame();
+      Assert.Equal(("slot/2", "hidden/3", "c_lv3", 0.75f), (current.sprite.name, next.sprite.name, level.text, progress.value)); // 1 * 0.5 + 1 * 0.25
+
+      units[1].Set(0);
+      units[2].Set(0);
+      Assert.Equal((false, false, 0f), (current.gameObject.activeSelf, next.gameObject.activeSelf, progress.value));
+
+      units[3].Set(1);
+      Assert.Equal(("slot/3", false, 1f), (current.sprite.name, next.gameObject.activeSelf, progress.value)); // the top unit has no next
+    }
+
+    // Seven levels, the first five passed (level 5 in 75.4 s); an ad on every 3rd close.
+    Button Splat(bool cheat, out TextMeshProUGUI[] texts)
+    {
+      var levels = Enumerable.Range(1, 5).ToDictionary(i => "l" + i, i => new Dictionary<string, object> { ["id"] = "l" + i, ["completed"] = true, ["duration"] = i * 15.08f });
+      Scene(nameof(ProfileSplat), JsonConvert.SerializeObject(new Dictionary<string, object> { ["levels"] = levels }),
+        Refs(ReferenceType.Scenes, Enumerable.Range(1, 7).Select(i => (IReference)new ReferenceLevel { Id = "l" + i }).ToArray()),
+        Refs(ReferenceType.Longs, Value("longs.time.lastAdsShowData", 0L), Value("longs.counter.adsOnEndSession", 3L), Value("longs.moves.session", 42L)),
+        Refs(ReferenceType.Resources, Value("resources.resultCloseCount", 0.0)),
+        Refs(ReferenceType.Bools, Value("bools.cheat", cheat)),
+        Refs(ReferenceType.Purchases, new ReferencePurchase { Id = "cyronor.rollandsplat.removeads" }));
+      var window = NewWindow<WindowResultSplat>(Page.Result);
+      texts = new[] { "title1", "valueTime", "valueMoves" }.Select(field => Part<TextMeshProUGUI>(window, field)).ToArray();
+      Part<Button>(window, "buttonDouble");
+      SetField(window, "priceNext", new ReferencePriceAds { PlacementId = "result" });
+      SetField(window, "dataCheat", new ReferenceGetter(ReferenceType.Bools, "bools.cheat"));
+      var next = Part<Button>(window, "buttonNext");
+      window.gameObject.SetActive(true);
+      StaticType.UI.Reaction(Message.RequestPage, Page.Result);
+      return next;
+    }
+
+    [Fact]
+    public void SplatResultShowsLevelMovesTimeAndShowsAdOnEveryThirdNext()
+    {
+      var next = Splat(false, out var texts);
+      Assert.Equal(new[] { "main_level 6", "01:15", "42" }, texts.Select(text => text.text));
+      for (int close = 1; close <= 3; close++)
+      {
+        Assert.Equal(0, ads.Shown);
+        StaticType.UI.Reaction(Message.RequestPage, Page.Result);
+        next.onClick.Invoke();
+        Assert.Equal(Page.Base, CurrentPage);
+      }
+      ads.Watch();
+      Assert.Equal((1, Page.NoAds), (ads.Shown, CurrentPage));
+
+      for (int close = 4; close <= 6; close++) next.onClick.Invoke();
+      ads.Watch();
+      Assert.Equal((2, Page.Base), (ads.Shown, CurrentPage)); // NoAds once a day
+      Assert.Empty(EngineHost.Errors);
+    }
+
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public void SplatNextCountsNoCloseWithCheatOrRemoveAds(bool cheat, bool removeAds)
+    {
+      var next = Splat(cheat, out _);
+      if (removeAds) Own("cyronor.rollandsplat.removeads");
+      for (int close = 0; close < 3; close++) next.onClick.Invoke();
+      Assert.Equal((0.0, 0), (Data<DataResource>(ReferenceType.Resources, "resources.resultCloseCount").Value, ads.Shown));
+    }
+  }
+}
