@@ -9,6 +9,7 @@ namespace CyreLor
   public class ReferenceRewardCounter : Reference
   {
     [field: SerializeField] public ReferenceCollection Rewards { get; set; } = new ReferenceCollection();
+    [field: SerializeField] public ReferenceRequirementTime Requirement { get; set; } = new ReferenceRequirementTime();
   }
 
   /// <summary>How many rewards of its run the player has had.</summary>
@@ -46,5 +47,24 @@ namespace CyreLor
   public class DataRewardsCounter : DataCollection<DataRewardCounter>
   {
     protected override ReferenceType ReferenceType => ReferenceType.RewardsCounter;
+  }
+
+  /// <summary>
+  /// A wait of Period seconds from the last Update, whose time is kept in the payer's resource ResourceId
+  /// (Unix seconds); never updated, it has passed.
+  /// </summary>
+  [Serializable]
+  public class ReferenceRequirementTime : Reference
+  {
+    [field: SerializeField] public string ResourceId { get; set; }
+    [field: SerializeField] public double Period { get; set; }
+
+    private static double Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+    /// <summary>Seconds still to wait; zero or less when the requirement has passed.</summary>
+    public double Left => Period - (Now - (ReferenceType.Resources.GetData<DataResource>(ResourceId)?.Value ?? 0));
+
+    /// <summary>Starts the wait again from now.</summary>
+    public void Update(IPayer payer) => payer.Change(ResourceId, Now - payer.GetAmount(ResourceId));
   }
 }

@@ -29,6 +29,9 @@ namespace CyreLor
       payer.Change(ResourceId, -GetAmount(payer));
       return true;
     }
+
+    /// <summary>The icon of the resource paid.</summary>
+    public string Icon => ReferenceType.Resources.GetRefs<ReferenceCollection>()?.Get<ReferenceIcon>(ResourceId)?.Icon;
   }
 
   /// <summary>A reward of an amount of one resource.</summary>
