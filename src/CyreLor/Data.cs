@@ -95,6 +95,8 @@ namespace CyreLor
   {
     public DataLong(string id, IReference reference) : base(id, reference) { }
     public DataLong(Dictionary<string, object> data) : base(data) { }
+
+    public void Increment() => Set(Value + 1);
   }
 
   public class DataBool : DataValue<bool>

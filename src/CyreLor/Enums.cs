@@ -21,7 +21,10 @@ namespace CyreLor
   {
     None, Resources, Longs, Bools, Strings, RewardsCounter, Purchases, Scenes, Units, Towers, Actions, Farm,
     FarmRescue, Faculty, Tutorials, Slots, Silos, TimeBonuses,
-    Plants
+    Plants,
+    Quests,
+    Bonuses,
+    LootBoxes
   }
 
   /// <summary>Kinds of UI list items; each is a prefab under <see cref="ExtensionMethods.ItemsPath"/>.</summary>

@@ -8,7 +8,7 @@ namespace CyreLor.FARM
   /// </summary>
   public partial class DataFaculty
   {
-    private readonly List<DataCollection> collections = new List<DataCollection> { new DataTutorials() };
+    private readonly List<DataCollection> collections = new List<DataCollection> { new DataTutorials(), new DataPlants(), new DataSlotsFarm(), new DataQuestsFarm(), new DataBonusesFarm(), new DataLootBoxes(), new DataSilos(), new DataTimeBonuses() };
 
     public List<DataCollection> Collections => collections;
 

@@ -11,7 +11,7 @@ namespace CyreLor.UI
     void DestroySelf();
   }
 
-  public interface IUIItemRect
+  public interface IUIItemRect : IUIItem
   {
     RectTransform Rect { get; }
   }

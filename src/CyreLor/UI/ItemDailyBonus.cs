@@ -24,12 +24,6 @@ namespace CyreLor.UI
       claimed.SetActive(ID < parameters.Int(0));
     }
 
-    public void Move(int index)
-    {
-      ID = index;
-      transform.SetSiblingIndex(index);
-    }
-
     public void DestroySelf() => Destroy(gameObject);
   }
 }

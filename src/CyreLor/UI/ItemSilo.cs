@@ -23,12 +23,6 @@ namespace CyreLor.UI
       reached.SetActive(silos.Items.IndexOf(silo) <= silos.CurrentLevel);
     }
 
-    public void Move(int index)
-    {
-      ID = index;
-      transform.SetSiblingIndex(index);
-    }
-
     public void DestroySelf() => Destroy(gameObject);
   }
 }

@@ -12,8 +12,8 @@ namespace CyreLor.UI
 	{
 		[SerializeField] private bool permanent = false;
 		
-		private CyreLor.FARM.DataFarm farm;
-		protected CyreLor.FARM.DataFarm Farm => farm == null ? farm = ReferenceType.Farm.GetDatas<CyreLor.FARM.DataFarm>() : farm;
+		private CyreLor.FARM.DataFaculty farm;
+		protected CyreLor.FARM.DataFaculty Farm => farm == null ? farm = ReferenceType.Farm.GetDatas<CyreLor.FARM.DataFaculty>() : farm;
 
 		public override void Reaction(Message message, params object[] parameters)
         {

@@ -31,8 +31,8 @@ namespace CyreLor.UI
         /// </summary>
         private ISoundSettings SSS => sss == null ? sss = this.GetComponent<SoundSettingsSimple>() : sss;
         private List<IUIItemRect> items = new List<IUIItemRect>();
-        private CyreLor.FARM.DataFarm farm;
-        private CyreLor.FARM.DataFarm Farm => farm == null ? farm = ReferenceType.Farm.GetDatas<CyreLor.FARM.DataFarm>() : farm;
+        private CyreLor.FARM.DataFaculty farm;
+        private CyreLor.FARM.DataFaculty Farm => farm == null ? farm = ReferenceType.Farm.GetDatas<CyreLor.FARM.DataFaculty>() : farm;
 
         protected override void Init()
         {

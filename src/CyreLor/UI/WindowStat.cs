@@ -84,7 +84,7 @@ namespace CyreLor.UI
 
 					case "stat_harvested":
 
-						values[i].SetText(GetDatas<DataFarm>(ReferenceType.Farm).MarketCount.ToString());
+						values[i].SetText(GetDatas<DataFaculty>(ReferenceType.Farm).MarketCount.ToString());
 						icons[i].overrideSprite = ResourcesLoader.Load<Sprite>("UI/Icons/Elements/icon_sickle");
 
 						break;
@@ -112,7 +112,7 @@ namespace CyreLor.UI
 
 					case "stat_swipes":
 
-						values[i].SetText(GetDatas<DataFarm>(ReferenceType.Farm).TotalSwipes.ToString());
+						values[i].SetText(GetDatas<DataFaculty>(ReferenceType.Farm).TotalSwipes.ToString());
 						icons[i].overrideSprite = ResourcesLoader.Load<Sprite>("UI/Icons/Elements/image_hand_point");
 
 						break;
@@ -148,7 +148,7 @@ namespace CyreLor.UI
 
 					case "stat_plants":
 
-						values[i].SetText(GetDatas<DataFarm>(ReferenceType.Farm).OpenedPlants.ToString());
+						values[i].SetText(GetDatas<DataFaculty>(ReferenceType.Farm).OpenedPlants.ToString());
 						icons[i].overrideSprite = ResourcesLoader.Load<Sprite>("UI/Icons/Elements/icon_card_unlocked");
 
 						break;

@@ -4,6 +4,7 @@ namespace CyreLor.UI
 	using UnityEngine.UI;
 	using UTTools;
 	using TMPro;
+	using CyreLor.FARM;
 
 	using static ExtensionsBase;
 	using static CyreLor.FARM.Extensions;
