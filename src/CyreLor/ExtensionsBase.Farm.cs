@@ -28,7 +28,7 @@ namespace CyreLor
     }
 
     /// <summary>
-    /// Seconds as at most <paramref name="units"/> units from the largest one not zero: "1h 30m", or "1:30:00"
+    /// Seconds in at most <paramref name="units"/> units from the largest one not zero: "1h 30m", or "1:30:00"
     /// as a clock. A unit left out adds its time to the next smaller one shown; translated names come from
     /// the keys "time_d", "time_h", "time_m", "time_s".
     /// </summary>
@@ -38,12 +38,15 @@ namespace CyreLor
       int last = Array.LastIndexOf(shown, true);
       var parts = new List<string>();
       int left = Math.Max(0, seconds);
-      for (int i = 0; i <= last && parts.Count < units; i++)
+      for (int i = 0, taken = 0; i <= last && taken < units; i++)
       {
         if (!shown[i]) continue;
         int amount = left / timeUnits[i];
         left -= amount * timeUnits[i];
-        if (amount == 0 && parts.Count == 0 && i < last) continue;
+        if (amount == 0 && taken == 0 && i < last) continue;
+        taken++;
+        // A clock keeps its zeros; words leave them out.
+        if (amount == 0 && parts.Count > 0 && !clock) continue;
         if (clock) parts.Add(amount.ToString(parts.Count == 0 ? "0" : "00", CultureInfo.InvariantCulture));
         else parts.Add(amount + (translate ? ("time_" + timeNames[i]).Translate() : timeNames[i]));
       }
