@@ -54,7 +54,7 @@ namespace CyreLor.FARM
       get
       {
         for (int i = 0; i < activeItems.Count; i++)
-          if (!activeItems[i].IsNullOrEmpty() && GetItem<DataQuestFarm>(activeItems[i])?.State != QuestState.Active && GetItem<DataQuestFarm>(activeItems[i])?.State != QuestState.Completed)
+          if (GetItem<DataQuestFarm>(activeItems[i])?.State == QuestState.Collected)
             activeItems[i] = Next() ?? "";
         while (activeItems.Count < ActiveCount && Next() is string id) activeItems.Add(id);
         return activeItems;
@@ -64,7 +64,7 @@ namespace CyreLor.FARM
     private string Next() => Items.Cast<DataQuestFarm>().FirstOrDefault(quest => quest.State != QuestState.Collected && !activeItems.Contains(quest.Id))?.Id;
 
     /// <summary>
-    /// An active quest aims at the payer's amount of its resource when it comes in play plus the quest's
+    /// An active quest aims at the payer's amount of its resource when first checked in play plus the quest's
     /// amount; reaching it completes the quest, which the UI hears of.
     /// </summary>
     public void Check(IPayer payer)
