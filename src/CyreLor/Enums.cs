@@ -23,6 +23,9 @@ namespace CyreLor
     FarmRescue, Faculty, Tutorials, Slots, Silos, TimeBonuses,
     RewardPlaces,
     Plants,
+    Quests,
+    Bonuses,
+    LootBoxes,
   }
 
   /// <summary>Kinds of UI list items; each is a prefab under <see cref="ExtensionMethods.ItemsPath"/>.</summary>
