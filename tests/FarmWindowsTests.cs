@@ -202,7 +202,7 @@ public class FarmWindowsTests : ISubscriber
   public void WindowDailyClaimGrantsTheRewardShowsItsPopupAndWaits()
   {
     Scene();
-    Item<ItemDailyBonus>(UIItemType.ItemDailyBonus);
+    Item<ItemDailyBonusCrowd>(UIItemType.ItemDailyBonus);
     var daily = Window<WindowDaily>(null, On(Page.DailyBonus));
     Request(Page.DailyBonus);
     var items = Field<RectTransform>(daily, "itemsParent");

@@ -18,7 +18,7 @@ namespace CyreLor.UI
     public int ID { get; set; }
     public UIItemType ItemType => UIItemType.ItemDailyBonus;
 
-    /// <summary>Parameters: the rewards counter's value and the day's reward.</summary>
+    /// <summary>Parameters, in any order: the rewards counter's value and the day's reward.</summary>
     public void Initialize(params object[] parameters)
     {
       var reward = parameters.Get<ReferenceRewardUniversal>(0);
@@ -36,8 +36,6 @@ namespace CyreLor.UI
       received.SetActive(day < counter);
       today.SetActive(day == counter);
     }
-
-    public void Move(int index) => transform.SetSiblingIndex(index);
 
     public void DestroySelf() => Destroy(gameObject);
   }
