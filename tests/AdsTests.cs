@@ -90,6 +90,7 @@ namespace CyreLor.Tests
       var failed = new List<bool>();
       ads.ShowAds("rv1", failed.Add); // the next video is not loaded yet
       Assert.Equal(new[] { false }, failed);
+      Assert.Equal(new[] { true }, rv2); // a finished caller hears no later failure
 
       var inter = new List<bool>();
       ads.ShowAds("int", inter.Add);

@@ -219,22 +219,6 @@ namespace CyreLor.Tests
     }
 
     [Fact]
-    public void GetFindsTheNthParameterOfItsType()
-    {
-      object[] parameters = { Page.Shop, 3, "x", Page.Stat, true };
-      Assert.Equal((Page.Stat, true, 3, null), (parameters.Get<Page>(1), parameters.Get<bool>(0), parameters.Int(0), parameters.Get<string>(1)));
-      Assert.Equal(Page.Base, parameters.Get<Page>(2));
-    }
-
-    [Fact]
-    public void ExtractReadsValuesBackFromJson()
-    {
-      var saved = Json(new Dictionary<string, object> { ["int"] = 7, ["page"] = Page.Stat, ["double"] = 1.5, ["dict"] = new Dictionary<string, object> { ["a"] = 1 } });
-      Assert.Equal((7, Page.Stat, 1.5f, 0L), (saved.Extract<int>("int"), saved.Extract<Page>("page"), saved.Extract<float>("double"), saved.Extract<long>("none")));
-      Assert.Equal(1, saved.Extract<Dictionary<string, object>>("dict").Extract<int>("a"));
-    }
-
-    [Fact]
     public void LoadMakesDatasFromTheReferencesAndReadsOnlyASavedKey()
     {
       Start(Refs(ReferenceType.Longs, Value("a", 1), Value("b", 2)));

@@ -69,7 +69,6 @@ namespace CyreLor.Tests
     public int ID { get; set; }
     public UIItemType ItemType => UIItemType.ItemTip;
     public void Initialize(params object[] parameters) => Inits.Add(parameters);
-    public void Move(int index) => transform.SetSiblingIndex(index);
     public void DestroySelf() => Destroy(gameObject);
   }
 }

@@ -56,6 +56,8 @@ namespace CyreLor
             }
             logic.OnAdsComplete = (placeId, result) =>
             {
+                // Once reported, later SDK events of this placement reach no caller.
+                logic.OnAdsComplete = null;
                 OnAdsComplete?.Invoke(placeId, result);
                 action?.Invoke(result);
             };

@@ -14,24 +14,17 @@ namespace CyreLor
     [field: SerializeField] public ReferencePriceResource Price { get; set; }
   }
 
-  /// <summary>A countdown in seconds; it reads as its current value.</summary>
-  public struct Countdown
-  {
-    public float current;
-
-    public static implicit operator float(Countdown countdown) => countdown.current;
-  }
-
   /// <summary>
   /// A bonus's time left. While it runs it counts down on the frame loop (through the Coroutines static)
   /// and tells its listeners each second and when it ends.
   /// </summary>
   public class DataTimeBonus : Data
   {
-    private Countdown left;
+    private readonly Clamper left = new Clamper(0, float.MaxValue, 0);
     private bool running;
 
-    public Countdown Left => left;
+    /// <summary>The seconds left; reads as a number.</summary>
+    public Clamper Left => left;
     public new ReferenceTimeBonus Reference => (ReferenceTimeBonus)base.Reference;
 
     public DataTimeBonus(string id, IReference reference) : base(id, reference) { }

@@ -24,7 +24,6 @@ namespace CyreLor.HERO
             description.text = unit.Reference.Description.Translate();
         }
 
-        public void Move(int index) => transform.SetSiblingIndex(index);
 
         public void DestroySelf() => Destroy(gameObject);
     }

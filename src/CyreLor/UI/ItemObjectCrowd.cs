@@ -31,7 +31,6 @@ namespace CyreLor.UI
       else toggle.isOn = true;
     }
 
-    public void Move(int index) => transform.SetSiblingIndex(index);
 
     public void DestroySelf() => Destroy(gameObject);
   }

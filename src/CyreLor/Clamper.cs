@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace CyreLor.ROADRESQUE
+namespace CyreLor
 {
     /// <summary>
     /// A value kept between min and max; RandomValue rolls one in that range. Used as a number it
