@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace UTTools
 {
-  public enum UIAnimationEvent { Open, Close, Enable, Disable, Custom1, Custom2, Custom3 }
+  public enum UIAnimationEvent { Open, Enable, Disable, Custom1, Custom2, Custom3 }
 
   public enum DebugType { Temp }
 

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
   /// <summary>
   /// The host's side of the engine: reset the world, run frames, set fields by name, register
-  /// Resources assets, hold the mouse button, send pause and quit. State is static (one world).
+  /// Resources assets, hold the mouse button, send pause. State is static (one world).
   /// </summary>
   public static class EngineHost
   {
@@ -23,9 +23,8 @@ namespace UnityEngine
     public static readonly List<Exception> Errors = new List<Exception>();
     /// <summary>Also write Debug messages to the console.</summary>
     public static bool EchoLog = true;
-    /// <summary>What Application.platform and systemLanguage report.</summary>
+    /// <summary>What Application.platform reports.</summary>
     public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
-    public static SystemLanguage Language = SystemLanguage.English;
 
     static readonly List<GameObject> objects = new List<GameObject>();
     static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -48,8 +47,7 @@ namespace UnityEngine
       objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); assets.Clear();
       Resources.blanks.Clear(); Logs.Clear(); Errors.Clear();
       Time.Reset(); Random.InitState(seed); Input.Reset(); LayerMask.Reset();
-      Application.isPlaying = true;
-      Platform = RuntimePlatform.LinuxPlayer; Language = SystemLanguage.English;
+      Platform = RuntimePlatform.LinuxPlayer;
       if (!keepPlayerPrefs) PlayerPrefs.DeleteAll();
     }
 
@@ -83,7 +81,6 @@ namespace UnityEngine
       inFrame = false;
       foreach (var p in pendingDestroys.ToArray())
         if (Now >= p.at - 1e-5) { pendingDestroys.Remove(p); DestroyNow(p.obj); }
-      Input.EndFrame();
       behaviours.RemoveAll(b => b.destroyed);
       objects.RemoveAll(g => g.destroyed);
       coroutines.RemoveAll(c => c.done);
@@ -149,13 +146,6 @@ namespace UnityEngine
 
     /// <summary>OnApplicationPause(paused) to every awake behaviour of an active object.</summary>
     public static void Pause(bool paused) => SendToAll("OnApplicationPause", paused, true);
-
-    /// <summary>OnApplicationQuit to every awake behaviour of an active object; then Application.isPlaying is false.</summary>
-    public static void Quit()
-    {
-      SendToAll("OnApplicationQuit", null, false);
-      Application.isPlaying = false;
-    }
 
     static void SendToAll(string message, object arg, bool hasArg)
     {
@@ -224,7 +214,7 @@ namespace UnityEngine
       foreach (var x in all)
       {
         x.destroyed = true;
-        if (x is MonoBehaviour b) { StopCoroutines(b); CancelInvoke(b, null); }
+        if (x is MonoBehaviour b) { StopCoroutines(b); CancelInvoke(b); }
       }
       if (obj is Component one) one.go.components.Remove(one);
       (obj as GameObject)?.transform.Attach(null);
@@ -261,11 +251,11 @@ namespace UnityEngine
       return true;
     }
 
-    internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options)
+    internal static void SendMessage(GameObject g, string name, object value)
     {
       bool any = false;
       foreach (var b in g.GetComponents<MonoBehaviour>()) any |= Call(b, name, value, true);
-      if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
+      if (!any) Debug.LogError("SendMessage " + name + " has no receiver!");
     }
 
     // ---- coroutines and invokes ----
@@ -319,9 +309,9 @@ namespace UnityEngine
       else invokes.Add(new Invocation { owner = owner, method = method, at = Now + time, rate = rate });
     }
 
-    internal static void CancelInvoke(MonoBehaviour owner, string method)
+    internal static void CancelInvoke(MonoBehaviour owner)
     {
-      foreach (var e in invokes) if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method)) e.cancelled = true;
+      foreach (var e in invokes) if (ReferenceEquals(e.owner, owner)) e.cancelled = true;
     }
 
     // ---- Instantiate ----

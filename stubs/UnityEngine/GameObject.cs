@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's GameObject, Component, Transform and RectTransform: an object
 // tree with activation, components and sibling order (not the real engine); see README.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,7 +13,6 @@ namespace UnityEngine
     internal bool asset;
     internal bool activeSelfValue = true;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, false) { }
     public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)))
     {
@@ -28,7 +26,6 @@ namespace UnityEngine
     }
 
     public Transform transform => (Transform)components[0];
-    public GameObject gameObject => this;
     public bool activeSelf => activeSelfValue;
     public bool activeInHierarchy => activeSelfValue && (transform.parentT is null || transform.parentT.go.activeInHierarchy);
     internal bool InScene => !destroyed && !transform.root.go.asset;
@@ -81,15 +78,10 @@ namespace UnityEngine
       list.AddRange(g.components.OfType<T>());
       foreach (var child in g.transform.children) Collect(child.go, includeInactive, list);
     }
-    public T GetComponentInParent<T>()
-    {
-      for (var t = transform; t is not null; t = t.parentT) if (t.go.GetComponent<T>() is T c) return c;
-      return default;
-    }
 
     /// <summary>Calls the named method (any visibility) on each MonoBehaviour here: methodName(value) if it takes one, else methodName().</summary>
-    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-      => EngineHost.SendMessage(this, methodName, value, options);
+    public void SendMessage(string methodName, object value = null)
+      => EngineHost.SendMessage(this, methodName, value);
   }
 
   public class Component : Object
@@ -101,16 +93,12 @@ namespace UnityEngine
     public string tag { get => go.tag; set => go.tag = value; }
     public bool CompareTag(string tag) => go.CompareTag(tag);
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
-    public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
   }
 
   /// <summary>Position, rotation and scale in a tree; children keep their sibling order.</summary>
-  public class Transform : Component, IEnumerable
+  public class Transform : Component
   {
     internal Transform parentT;
     internal readonly List<Transform> children = new List<Transform>();
@@ -156,7 +144,6 @@ namespace UnityEngine
       foreach (var part in n.Split('/')) if ((t = t.children.FirstOrDefault(c => c.go.name == part)) is null) break;
       return t;
     }
-    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
     public void SetParent(Transform p) => SetParent(p, true);
     /// <summary>worldPositionStays keeps world position and rotation (not scale).</summary>
@@ -204,9 +191,6 @@ namespace UnityEngine
     [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
     [SerializeField] Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100, 100);
     internal RectTransform() { }
-    public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-    public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
-    public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
     public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
     public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
     public Rect rect

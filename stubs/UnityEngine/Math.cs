@@ -10,15 +10,9 @@ namespace UnityEngine
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => (a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) < 1e-10f;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
     public override int GetHashCode() => HashCode.Combine(x, y);
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
@@ -43,12 +37,9 @@ namespace UnityEngine
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
@@ -83,8 +74,6 @@ namespace UnityEngine
       var t = 2 * Vector3.Cross(u, v);
       return v + q.w * t + Vector3.Cross(u, t);
     }
-    public static bool operator ==(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f;
-    public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
     public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
     public override int GetHashCode() => HashCode.Combine(x, y, z, w);
   }
@@ -95,7 +84,6 @@ namespace UnityEngine
     public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static Color white => new Color(1, 1, 1);
     public static Color black => new Color(0, 0, 0);
-    public static Color clear => new Color(0, 0, 0, 0);
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
   }
 
@@ -111,17 +99,8 @@ namespace UnityEngine
     public const float Infinity = float.PositiveInfinity;
     public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
-    public static float Abs(float f) => Math.Abs(f);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-    public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0, 1);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float Round(float f) => (float)Math.Round(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
   }
 
   /// <summary>Seeded by EngineHost.Reset, so runs repeat.</summary>
@@ -133,6 +112,5 @@ namespace UnityEngine
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
     /// <summary>Both ends inclusive.</summary>
     public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-    public static float value => (float)rng.NextDouble();
   }
 }

@@ -20,12 +20,11 @@ namespace UnityEngine
           if (value) EngineHost.Enable(mb); else EngineHost.Disable(mb, false);
       }
     }
-    public bool isActiveAndEnabled => m_Enabled && go is not null && go.activeInHierarchy;
   }
 
   /// <summary>
   /// Script base. EngineHost calls Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy
-  /// and OnApplicationPause/Quit by name (any visibility, base classes too).
+  /// and OnApplicationPause by name (any visibility, base classes too).
   /// </summary>
   public class MonoBehaviour : Behaviour
   {
@@ -35,17 +34,12 @@ namespace UnityEngine
     public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) { if (routine is not null) routine.done = true; }
     public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
-    /// <summary>Calls the named method after time seconds (scaled).</summary>
-    public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1);
+    /// <summary>Calls the named method after time seconds (scaled), then every repeatRate seconds.</summary>
     public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
-    public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-    public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
   }
 
-  public class YieldInstruction { }
-
   /// <summary>A running coroutine: a stack of enumerators, as a yielded IEnumerator runs nested.</summary>
-  public sealed class Coroutine : YieldInstruction
+  public sealed class Coroutine
   {
     internal readonly MonoBehaviour owner;
     internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -57,7 +51,7 @@ namespace UnityEngine
   }
 
   /// <summary>Resumes once this much scaled time has passed, next frame at the earliest.</summary>
-  public sealed class WaitForSeconds : YieldInstruction
+  public sealed class WaitForSeconds
   {
     internal readonly float seconds;
     public WaitForSeconds(float seconds) { this.seconds = seconds; }

@@ -31,19 +31,16 @@ namespace UnityEngine
     public static void LogWarning(object message, Object context = null) => Write("Warning", message);
     public static void LogError(object message, Object context = null) => Write("Error", message);
     public static void LogException(Exception exception, Object context = null) => Write("Exception", exception);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
   }
 
   public static class Application
   {
-    /// <summary>True while the host runs (false after EngineHost.Quit until the next Reset).</summary>
-    public static bool isPlaying { get; internal set; } = true;
+    /// <summary>The host always plays.</summary>
+    public static bool isPlaying => true;
     public static bool isEditor => false;
     public static RuntimePlatform platform => EngineHost.Platform;
-    public static SystemLanguage systemLanguage => EngineHost.Language;
     public static string version => "1.0";
-    public static void Quit() => EngineHost.Quit();
     /// <summary>No browser here: the URL is logged.</summary>
     public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
   }
@@ -51,28 +48,21 @@ namespace UnityEngine
   /// <summary>Mouse buttons are held and released by the host (EngineHost.HoldMouse); no keys or touches.</summary>
   public static class Input
   {
-    internal static readonly bool[] held = new bool[3], prev = new bool[3];
+    internal static readonly bool[] held = new bool[3];
     public static bool GetMouseButton(int button) => held[button];
-    public static bool GetMouseButtonDown(int button) => held[button] && !prev[button];
-    public static bool GetMouseButtonUp(int button) => !held[button] && prev[button];
-    internal static void EndFrame() => Array.Copy(held, prev, 3);
-    internal static void Reset() { Array.Clear(held); Array.Clear(prev); }
+    internal static void Reset() => Array.Clear(held);
   }
 
   /// <summary>Besides the built-in layers, a name asked for the first time gets the next free layer from 8, as the game's settings would define it.</summary>
   public struct LayerMask
   {
     static readonly string[] names = new string[32];
-    public int value { get; set; }
-    public static implicit operator int(LayerMask m) => m.value;
-    public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     public static int NameToLayer(string layerName)
     {
       int i = Array.IndexOf(names, layerName);
       if (i < 0 && !string.IsNullOrEmpty(layerName) && (i = Array.IndexOf(names, null, 8)) >= 0) names[i] = layerName;
       return i;
     }
-    public static string LayerToName(int layer) => names[layer] ?? "";
     public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
     internal static void Reset()
     {
@@ -86,14 +76,9 @@ namespace UnityEngine
   public static class PlayerPrefs
   {
     static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-    public static void SetInt(string key, int value) => values[key] = value;
-    public static void SetFloat(string key, float value) => values[key] = value;
     public static void SetString(string key, string value) => values[key] = value;
-    public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
     public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static bool HasKey(string key) => values.ContainsKey(key);
-    public static void DeleteKey(string key) => values.Remove(key);
     public static void DeleteAll() => values.Clear();
     public static void Save() { }
   }
@@ -108,7 +93,6 @@ namespace UnityEngine
     internal static readonly Dictionary<string, Sprite> blanks = new Dictionary<string, Sprite>();
     internal static string Norm(string path) => (path ?? "").Replace('\\', '/').Trim().Trim('/');
     public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-    public static Object Load(string path) => Load(path, typeof(Object));
     public static Object Load(string path, Type type)
     {
       var key = Norm(path);
@@ -130,9 +114,7 @@ namespace UnityEngine
 
   public struct RaycastHit
   {
-    public Vector3 point, normal;
-    public float distance;
-    public Collider collider;
+    public Vector3 point;
   }
 
   /// <summary>There is no physics: rays hit nothing.</summary>
@@ -148,31 +130,17 @@ namespace UnityEngine
   /// <summary>No physics: moves set the transform directly.</summary>
   public class Rigidbody : Component
   {
-    public Vector3 velocity { get; set; }
-    public Vector3 position { get => transform.position; set => transform.position = value; }
     public void MovePosition(Vector3 position) => transform.position = position;
   }
 
   /// <summary>Nothing collides; the host delivers OnTriggerEnter with SendMessage.</summary>
-  public class Collider : Component
-  {
-    [SerializeField] bool m_Enabled = true, m_IsTrigger;
-    public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-    public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-  }
+  public class Collider : Component { }
 
   /// <summary>Keeps the parameter values set on it; nothing animates.</summary>
   public class Animator : Behaviour
   {
     readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-    T Get<T>(string name) => parameters.TryGetValue(name, out var v) && v is T t ? t : default;
     public void SetInteger(string name, int value) => parameters[name] = value;
-    public int GetInteger(string name) => Get<int>(name);
-    public void SetFloat(string name, float value) => parameters[name] = value;
-    public float GetFloat(string name) => Get<float>(name);
-    public void SetBool(string name, bool value) => parameters[name] = value;
-    public bool GetBool(string name) => Get<bool>(name);
-    public void SetTrigger(string name) => parameters[name] = true;
   }
 
   /// <summary>Renders nothing.</summary>

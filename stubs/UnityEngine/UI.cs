@@ -16,7 +16,6 @@ namespace UnityEngine.Events
   {
     readonly List<UnityAction> calls = new List<UnityAction>();
     public void AddListener(UnityAction call) => calls.Add(call);
-    public void RemoveListener(UnityAction call) => calls.Remove(call);
     public void RemoveAllListeners() => calls.Clear();
     public void Invoke() { foreach (var c in calls.ToArray()) c(); }
   }
@@ -63,9 +62,7 @@ namespace UnityEngine.UI
     public RectTransform rectTransform => transform as RectTransform;
   }
 
-  public abstract class MaskableGraphic : Graphic { }
-
-  public class Image : MaskableGraphic
+  public class Image : Graphic
   {
     [SerializeField] Sprite m_Sprite;
     [SerializeField] float m_FillAmount = 1;
@@ -92,8 +89,6 @@ namespace UnityEngine.UI
   public class Slider : Selectable
   {
     [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
-    public float minValue { get => m_MinValue; set => m_MinValue = value; }
-    public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
     /// <summary>Kept between minValue and maxValue.</summary>
     public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
   }
@@ -101,15 +96,11 @@ namespace UnityEngine.UI
   /// <summary>Keeps its settings; nothing scrolls.</summary>
   public class ScrollRect : UIBehaviour
   {
-    [SerializeField] RectTransform m_Content;
-    public RectTransform content { get => m_Content; set => m_Content = value; }
     public Vector2 normalizedPosition { get; set; }
   }
 
   public class ToggleGroup : UIBehaviour
   {
-    [SerializeField] bool m_AllowSwitchOff;
-    public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
     readonly List<Toggle> m_Toggles = new List<Toggle>();
     internal void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
     internal void NotifyToggleOn(Toggle on) { foreach (var t in m_Toggles.ToArray()) if (t != on && t != null) t.isOn = false; }
@@ -146,13 +137,10 @@ namespace UnityEngine.UI
 
   public class GridLayoutGroup : LayoutGroup
   {
-    public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
     [SerializeField] Vector2 m_CellSize = new Vector2(100, 100), m_Spacing;
-    [SerializeField] Constraint m_Constraint;
     [SerializeField] int m_ConstraintCount = 2;
     public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
     public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
-    public Constraint constraint { get => m_Constraint; set => m_Constraint = value; }
     public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Math.Max(1, value); }
   }
 }
