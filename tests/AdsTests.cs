@@ -3,42 +3,28 @@ using Store;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
+using static CyreLor.Tests.Scene;
 
 namespace CyreLor.Tests
 {
   public class AdsTests
   {
-    static T Make<T>(params (string name, object value)[] fields) where T : Component
-    {
-      var go = new GameObject(typeof(T).Name);
-      go.SetActive(false);
-      var component = go.AddComponent<T>();
-      foreach (var (name, value) in fields) EngineHost.SetField(component, name, value);
-      go.SetActive(true);
-      return component;
-    }
+    static AdsFacebookPlacement FacebookPlacement(string id, AdType type, string facebookId) =>
+      Set(new AdsFacebookPlacement(id), "type", type, "facebookPlacementId", facebookId);
 
-    static AdsFacebookPlacement FacebookPlacement(string id, AdType type, string facebookId)
-    {
-      var placement = new AdsFacebookPlacement(id);
-      EngineHost.SetField(placement, "type", type);
-      EngineHost.SetField(placement, "facebookPlacementId", facebookId);
-      return placement;
-    }
-
-    static AdsIronSource IronSourceAds() => Make<AdsIronSource>(("androidId", "a-key"), ("iOSId", "i-key"), ("placements", new[]
+    static AdsIronSource IronSourceAds() => Add<AdsIronSource>(null, "androidId", "a-key", "iOSId", "i-key", "placements", new[]
     {
       new AdsBase.Placement { id = "rv1", type = AdType.Rewarded },
       new AdsBase.Placement { id = "rv2", type = AdType.Rewarded },
       new AdsBase.Placement { id = "int", type = AdType.Interstitial },
-    }));
+    });
 
     [Fact]
     public void AdsManagerInitsWithPlatformIdAndReportsToTheLatestCaller()
     {
       EngineHost.Reset();
       EngineHost.Platform = RuntimePlatform.IPhonePlayer;
-      var ads = Make<AdsManager>(("iOSId", "ios-game"), ("androidId", "android-game"));
+      var ads = Add<AdsManager>(null, "iOSId", "ios-game", "androidId", "android-game");
       Assert.Equal("ios-game", Advertisement.gameId);
       Assert.True(ads.AdAvailable("rewardedVideo"));
       var heard = new List<string>();
@@ -57,7 +43,7 @@ namespace CyreLor.Tests
     public void AdsFacebookLoadsPlacementsAndShowsThemByType()
     {
       EngineHost.Reset();
-      var ads = Make<AdsFacebook>(("placementsList", new[] { FacebookPlacement("reward", AdType.Rewarded, "fb_r"), FacebookPlacement("inter", AdType.Interstitial, "fb_i") }));
+      var ads = Add<AdsFacebook>(null, "placementsList", new[] { FacebookPlacement("reward", AdType.Rewarded, "fb_r"), FacebookPlacement("inter", AdType.Interstitial, "fb_i") });
       Assert.True(ads.AdAvailable("reward"));
       Assert.True(ads.AdAvailable("inter"));
       var heard = new List<string>();
@@ -112,7 +98,7 @@ namespace CyreLor.Tests
     public void AmplitudeSendsEventsToTheSdkWithItsKey()
     {
       EngineHost.Reset();
-      var amplitude = Make<AmplitudeAPI>(("id", "amp-key"));
+      var amplitude = Add<AmplitudeAPI>(null, "id", "amp-key");
       var data = new Dictionary<string, object> { ["level"] = 3 };
       amplitude.SendEvent("level_start", data);
       Assert.Equal("amp-key", Amplitude.getInstance().ApiKey);
@@ -123,8 +109,8 @@ namespace CyreLor.Tests
     public void StorePurchaseCountsOnlyWhenTheTestPays()
     {
       EngineHost.Reset();
-      Make<AmplitudeAPI>(("id", "amp-key"));
-      Make<InAppManager>();
+      Add<AmplitudeAPI>(null, "id", "amp-key");
+      Add<InAppManager>();
       var purchase = new DataPurchase("p.removeads", new ReferencePurchase { Id = "p.removeads", BaseCost = 4.99, ISO = "EUR" });
       var heard = 0;
       purchase.OnChangedItem += () => heard++;
@@ -164,12 +150,12 @@ namespace CyreLor.Tests
     {
       EngineHost.Reset();
       var results = new List<bool>();
-      var unity = Make<AdsManager>(("iOSId", "ios-game")); // not iOS: the Android id, which is empty
+      var unity = Add<AdsManager>(null, "iOSId", "ios-game"); // not iOS: the Android id, which is empty
       unity.ShowAds("video", results.Add);
       EngineHost.Frame();
       var placement = FacebookPlacement("reward", AdType.Rewarded, "fb_r");
-      EngineHost.SetField(placement, "available", false);
-      Make<AdsFacebook>(("placementsList", new[] { placement })).ShowAds("reward", results.Add);
+      Set(placement, "available", false);
+      Add<AdsFacebook>(null, "placementsList", new[] { placement }).ShowAds("reward", results.Add);
       var ironSource = IronSourceAds(); // not Android: the iOS key
       Assert.Equal("i-key", IronSource.Agent.AppKey);
       ironSource.ShowAds("rv1", results.Add); // not loaded yet

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CyreLor.DRSHOT;
 using CyreLor.UI;
-using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,9 +12,6 @@ namespace CyreLor.Tests
 {
   public class CoreTests
   {
-    static DataResources Resources => ReferenceType.Resources.GetDatas<DataResources>();
-    static Dictionary<string, object> Json(object value) => JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(value));
-
     [Fact]
     public void DrShotDatasNotifyAndSurviveJson()
     {
@@ -96,8 +92,8 @@ namespace CyreLor.Tests
       self.gameObject.SetActive(true);
       button.onClick.Invoke();
       EngineHost.Run(0.5f);
-      Assert.Contains(heard.Heard, h => h.message == Message.Subscribe && h.parameters.Get<bool>(0));
-      StaticType.UI.Reaction(Message.Subscribe, 2);
+      Assert.Contains(heard, h => h.message == Message.Subscribe && h.parameters.Get<bool>(0));
+      Say(Message.Subscribe, 2);
       EngineHost.Run(1.9f);
       Assert.True(self.gameObject.activeSelf);
       EngineHost.Run(0.2f);
@@ -113,7 +109,7 @@ namespace CyreLor.Tests
       Add<ItemReferenceUniversalDrawer>(null, "getter", new ReferenceGetter(ReferenceType.Resources, "resources.gold"), "icon", icon, "text", text);
       EngineHost.Frame();
       Assert.Equal(("Icons/resources.gold", "10"), (icon.sprite.name, text.text));
-      Resources.Change("resources.gold", 5);
+      Res.Change("resources.gold", 5);
       Assert.Equal("15", text.text);
     }
 
@@ -151,7 +147,7 @@ namespace CyreLor.Tests
       Request(Page.Fail, true);
       Assert.Equal(new[] { "7", "20", "9" }, texts.Select(t => t.text));
       Assert.True(revive.gameObject.activeSelf);
-      Resources.Change("resources.points", 5);
+      Res.Change("resources.points", 5);
       Assert.Equal("12", texts[0].text);
       EngineHost.Run(9.5f);
       Assert.Equal("0", texts[2].text);
@@ -194,7 +190,7 @@ namespace CyreLor.Tests
       Assert.True(root.GetChild(0).GetChild(3).gameObject.activeSelf);
       button.onClick.Invoke();
       EngineHost.Run(0.3f);
-      Assert.Equal((10d, false), (Resources.GetAmount("resources.gold"), button.interactable));
+      Assert.Equal((10d, false), (Res.GetAmount("resources.gold"), button.interactable));
       Assert.Equal((true, false), (root.GetChild(0).GetChild(2).gameObject.activeSelf, root.GetChild(0).GetChild(3).gameObject.activeSelf));
       EngineHost.Run(0.3f);
       Assert.Equal(Page.Base, CurrentPage);

@@ -2,53 +2,24 @@ using System.Collections.Generic;
 using CyreLor.FARM;
 using CyreLor.UI;
 using CyreLor.UI.FARM;
-using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UTTools;
 using Xunit;
+using static CyreLor.Tests.Scene;
 
 namespace CyreLor.Tests
 {
   public class FacultyTests
   {
-    class Recorder : ISubscriber
-    {
-      public readonly List<object[]> Popups = new List<object[]>();
-      public string Description { get; set; } = "recorder";
-      public void Reaction(Message message, params object[] parameters) { if (message == Message.NewPopup) Popups.Add(parameters); }
-    }
-
-    static ReferenceCollection Refs(ReferenceType type, params IReference[] items) =>
-      new ReferenceCollection { Type = type, Items = new List<IReference>(items) };
-
-    static ReferenceValue Value(string id, object value) => new ReferenceValue { Id = id, Value = value };
-
-    static ReferencePriceResource Price(string resource, double amount) => new ReferencePriceResource { ResourceId = resource, Amount = amount };
-
-    static T Add<T>(string name, params (string field, object value)[] fields) where T : MonoBehaviour
-    {
-      var go = new GameObject(name, typeof(RectTransform));
-      go.SetActive(false);
-      var component = go.AddComponent<T>();
-      foreach (var (field, value) in fields) EngineHost.SetField(component, field, value);
-      go.SetActive(true);
-      return component;
-    }
-
     // A faculty scene: UI, localization, store, rank and data statics over the farm's references.
     static DataFaculty Scene(bool reset = true, bool rank = true, bool privacy = true)
     {
       EngineHost.Reset(keepPlayerPrefs: !reset);
-      Add<UIManager>("ui");
-      Add<Localization>("localization");
-      Add<Coroutines>("coroutines");
-      Add<InAppManager>("inApp");
-      if (rank) Add<RankSystem>("rank", ("ranks", new List<ReferenceRank> { new ReferenceRank { Level = 1 }, new ReferenceRank { Level = 2, Experience = 50 } }));
-      var references = ScriptableObject.CreateInstance<ReferencesContainerBase>();
-      EngineHost.SetField(references, "collections", new List<ReferenceCollection>
-      {
+      Add<UIManager>(); Add<Localization>(); Add<Coroutines>(); Add<InAppManager>();
+      if (rank) Add<RankSystem>(null, "ranks", new List<ReferenceRank> { new ReferenceRank { Level = 1 }, new ReferenceRank { Level = 2, Experience = 50 } });
+      Load(nameof(ProfileFaculty),
         Refs(ReferenceType.Resources, Value("resources.gold", 100d), Value("resources.gems", 10d), Value("resources.seeds", 0d),
           Value("resources.shopGold", 0d), Value("resources.experience", 60d)),
         Refs(ReferenceType.Bools, Value("bools.privacyPolicy", privacy)),
@@ -57,13 +28,9 @@ namespace CyreLor.Tests
         Refs(ReferenceType.Tutorials, new ReferenceTutorial { Id = "tutorial", Steps = new List<ReferenceTutorialStep>
         {
           new ReferenceTutorialStep { Id = "tutorial_0", Count = 1 }, new ReferenceTutorialStep { Id = "tutorial_1", Count = 50 },
-        } }),
-      });
-      Add<DataManager>("data", ("profileClass", "ProfileFaculty"), ("references", references));
+        } }));
       return ReferenceType.Farm.GetDatas<DataFaculty>();
     }
-
-    static void Save() => StaticType.Data.Instance<DataManager>().Save();
 
     [Fact]
     public void ProfileFacultyKeepsPurchasesAndFarmAcrossSaveAndLoad()
@@ -76,7 +43,7 @@ namespace CyreLor.Tests
       Assert.NotNull(profile.GetDatas<DataBools>(ReferenceType.Bools));
       Store.StoreBilling.Pay("purchase.gems");
       ReferenceType.Purchases.GetData<DataPurchase>("purchase.gems").Buy();
-      StaticType.UI.Reaction(Message.TutorialStepComplete, 0L);
+      Say(Message.TutorialStepComplete, 0L);
       // Unsaved farm data: no rank subscription.
       StaticType.RankSystem.Reaction(Message.TutorialStepComplete, 1L);
       Assert.Equal(1, farm.Tutorial.Step);
@@ -95,7 +62,7 @@ namespace CyreLor.Tests
       var farm = Scene();
       var rank = StaticType.RankSystem.Instance<IRankSystem>();
       Assert.Same(farm.Tutorials.Items[0], farm.Tutorial);
-      Assert.Same(ReferenceType.Resources.GetDatas<DataResources>(), farm.Resources);
+      Assert.Same(Res, farm.Resources);
       Assert.Same(ReferenceType.Resources.GetData<DataResource>("resources.gold"), farm.Gold);
       Assert.Same(rank, farm.Rank);
       Assert.Equal(2, farm.Rank.Current.Level);
@@ -108,9 +75,9 @@ namespace CyreLor.Tests
     public void TutorialStepCompleteMovesOnOnlyFromTheNamedStep()
     {
       var tutorial = Scene().Tutorial;
-      StaticType.UI.Reaction(Message.TutorialStepComplete, 1L);
+      Say(Message.TutorialStepComplete, 1L);
       Assert.Equal("tutorial_0", tutorial.CurrentStep.Id);
-      StaticType.UI.Reaction(Message.TutorialStepComplete, 0L);
+      Say(Message.TutorialStepComplete, 0L);
       Assert.Equal(1, tutorial.Step);
       Assert.Equal(50, tutorial.CurrentStep.Count);
       Assert.Equal("tutorial_0", tutorial.PreviousStep.Id);
@@ -122,11 +89,10 @@ namespace CyreLor.Tests
     {
       Scene();
       var recorder = new Recorder();
-      StaticType.UI.AddSubscriber(recorder);
-      var payer = ReferenceType.Resources.GetDatas<DataResources>();
+      var payer = Res;
       var reward = new ReferenceRewardUniversal { ResourceId = "resources.seeds", Amount = 5 };
       var bonus = new DataBonusFarm("bonus", new ReferenceBonusFarm { Id = "pBonus.automation.0", Name = "Auto", Icon = "icon_auto",
-        Grades = new List<ReferenceBonusGrade> { new ReferenceBonusGrade { Id = "g0", Price = Price("resources.gold", 150) } } });
+        Grades = new List<ReferenceBonusGrade> { new ReferenceBonusGrade { Id = "g0", Price = Cost(150) } } });
       var grade = new ShopItemData(bonus, bonus.Reference.Grades[0]);
       Assert.Equal(("Auto", "pBonus.automation.0_g0", "icon_auto", 150d), (grade.Name, grade.ID, grade.Icon, grade.Price.Amount));
       Assert.False(grade.EnoughMoney);
@@ -138,15 +104,15 @@ namespace CyreLor.Tests
       Assert.Equal((1, 50d, 1d), (bonus.Grade, payer.GetAmount("resources.gold"), payer.GetAmount("resources.shopGold")));
       Assert.Equal(PopupType.Purchase, recorder.Popups[0][0]);
 
-      var action = new ShopItemData(new DataAction("a", new ReferenceGoods { Id = "pack", Name = "Pack", Icon = "icon_pack", Price = Price("resources.gems", 4), Reward = reward }));
+      var action = new ShopItemData(new DataAction("a", new ReferenceGoods { Id = "pack", Name = "Pack", Icon = "icon_pack", Price = Cost(4, "gems"), Reward = reward }));
       Assert.Equal(("Pack", "action_pack", "icon_pack", 4d), (action.Name, action.ID, action.Icon, action.Price.Amount));
       action.Buy(payer);
-      Assert.Equal(Page.PurchaseConfirm, StaticType.UI.Instance<IUI>().CurrentPage);
+      Assert.Equal(Page.PurchaseConfirm, CurrentPage);
       Assert.Equal(10, payer.GetAmount("resources.gems"));
       action.Buy(payer, true);
       Assert.Equal((6d, 5d), (payer.GetAmount("resources.gems"), payer.GetAmount("resources.seeds")));
 
-      var warp = new ShopItemData(new DataTimeWarp("w", new ReferenceGoods { Id = "warp", Name = "Warp", Icon = "icon_warp", Price = Price("resources.gold", 50), Reward = reward }));
+      var warp = new ShopItemData(new DataTimeWarp("w", new ReferenceGoods { Id = "warp", Name = "Warp", Icon = "icon_warp", Price = Cost(50), Reward = reward }));
       Assert.Equal(("Warp", "timeWarp_warp", "icon_warp", 50d), (warp.Name, warp.ID, warp.Icon, warp.Price.Amount));
       warp.Buy(payer);
       Assert.Equal((0d, 10d), (payer.GetAmount("resources.gold"), payer.GetAmount("resources.seeds")));
@@ -163,9 +129,9 @@ namespace CyreLor.Tests
     public void ShopItemDataBuyWithoutTheMoneyCountsButKeepsTheItem()
     {
       Scene();
-      var payer = ReferenceType.Resources.GetDatas<DataResources>();
+      var payer = Res;
       var bonus = new DataBonusFarm("bonus", new ReferenceBonusFarm { Id = "b",
-        Grades = new List<ReferenceBonusGrade> { new ReferenceBonusGrade { Id = "g0", Price = Price("resources.gold", 500) } } });
+        Grades = new List<ReferenceBonusGrade> { new ReferenceBonusGrade { Id = "g0", Price = Cost(500) } } });
       new ShopItemData(bonus, bonus.Reference.Grades[0]).Buy(payer);
       Assert.Equal((0, 100d, 1d), (bonus.Grade, payer.GetAmount("resources.gold"), payer.GetAmount("resources.shopGold")));
     }
@@ -174,7 +140,7 @@ namespace CyreLor.Tests
     public void DataQuestFarmCollectsCountsAndSurvivesSaveAndLoad()
     {
       Scene();
-      var payer = ReferenceType.Resources.GetDatas<DataResources>();
+      var payer = Res;
       var quest = new DataQuestFarm("quest", new ReferenceQuestResource { Id = "q", Reward = new ReferenceRewardUniversal { ResourceId = "resources.gems", Amount = 3 } });
       Assert.False(quest.Collect(payer));
       quest.State = QuestState.Completed;
@@ -183,7 +149,7 @@ namespace CyreLor.Tests
       Assert.Equal((2L, 13d, QuestState.Collected), (quest.Completed, payer.GetAmount("resources.gems"), quest.State));
       Assert.False(quest.Collect(payer));
 
-      var saved = JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(quest.Serialize()));
+      var saved = Json(quest.Serialize());
       var loaded = new DataQuestFarm(saved);
       Assert.Equal((3L, 250d, QuestState.Collected, "quest"), (loaded.Completed, loaded.TargetAmount, loaded.State, loaded.Id));
     }
@@ -192,15 +158,12 @@ namespace CyreLor.Tests
     public void ItemMenuFacultySizesItselfAndOpensOnce()
     {
       EngineHost.Reset();
-      var prefab = EngineHost.NewPrefab("ItemMenu");
-      prefab.AddComponent<RectTransform>();
+      var prefab = Prefab(UIItemType.ItemMenu).gameObject;
       var frame = new GameObject("frame", typeof(RectTransform));
       frame.transform.SetParent(prefab.transform);
       var view = prefab.AddComponent<UTView>();
       var item = prefab.AddComponent<ItemMenuFaculty>();
-      EngineHost.SetField(item, "view", view);
-      EngineHost.SetField(item, "frame", (RectTransform)frame.transform);
-      EngineHost.Register("UI/Items/ItemMenu", prefab);
+      Set(item, "view", view, "frame", (RectTransform)frame.transform);
 
       var created = UIItemType.ItemMenu.Create<ItemMenuFaculty>(new GameObject("list").transform, 3, new Vector2(200, 80));
       created.Initialize(4, new Vector2(120, 60));
@@ -218,16 +181,15 @@ namespace CyreLor.Tests
       Scene(privacy: privacy);
       var bar = new GameObject("bar").AddComponent<Image>();
       var text = new GameObject("text").AddComponent<TextMeshProUGUI>();
-      var window = Add<WindowLoadingScreenFaculty>("loading", ("progressBar", bar), ("percentText", text), ("viewProgress", new GameObject("view", typeof(RectTransform)).AddComponent<UTView>()));
-      StaticType.UI.Reaction(Message.SetStartPage, Page.Shop);
+      var window = Add<WindowLoadingScreenFaculty>(null, "progressBar", bar, "percentText", text, "viewProgress", new GameObject("view", typeof(RectTransform)).AddComponent<UTView>());
+      Say(Message.SetStartPage, Page.Shop);
       for (int i = 0; i < 3; i++) EngineHost.Frame(0.5f);
       Assert.Equal((0.75f, "Loading 75%"), (bar.fillAmount, text.text));
       EngineHost.Frame(0.5f);
-      var ui = StaticType.UI.Instance<IUI>();
-      Assert.Equal(privacy ? Page.Base : expected, ui.CurrentPage);
+      Assert.Equal(privacy ? Page.Base : expected, CurrentPage);
       Assert.False(window.gameObject.activeSelf);
       EngineHost.Frame(0.5f);
-      Assert.Equal(expected, ui.CurrentPage);
+      Assert.Equal(expected, CurrentPage);
       Assert.Empty(EngineHost.Errors);
     }
   }

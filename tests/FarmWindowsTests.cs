@@ -12,21 +12,15 @@ using Xunit;
 using static UnityEngine.EngineHost;
 using RT = CyreLor.ReferenceType;
 using TMP = TMPro.TextMeshProUGUI;
+using static CyreLor.Tests.Scene;
 
 namespace CyreLor.Tests;
 
-public class FarmWindowsTests : ISubscriber
+public class FarmWindowsTests
 {
-  readonly List<(Message message, object[] parameters)> heard = new();
+  Recorder heard;
   DataFaculty farm;
 
-  public string Description { get; set; } = "farm windows test";
-  public void Reaction(Message message, params object[] parameters) => heard.Add((message, parameters));
-
-  static DataResources Res => RT.Resources.GetDatas<DataResources>();
-  static Page Current => StaticType.UI.Instance<IUI>().CurrentPage;
-  static void Say(Message message, params object[] parameters) => StaticType.UI.Reaction(message, parameters);
-  static void Request(params object[] pages) => Say(Message.RequestPage, pages);
   static void Add(string resource, double amount) => Res.Change("resources." + resource, amount);
   static T Field<T>(object owner, string name) => GetField<T>(owner, name);
   static string Text(object owner, string name) => Field<TMP>(owner, name).text;
@@ -34,12 +28,9 @@ public class FarmWindowsTests : ISubscriber
   static (string, object) On(Page page) => ("pages", new[] { page });
   static readonly (string, object) Permanent = ("permanent", true);
   static List<T> Rows<T>(int count) where T : Component => Enumerable.Range(0, count).Select(i => new GameObject("row", typeof(RectTransform)).AddComponent<T>()).ToList();
-  static ReferenceCollection Refs(RT type, params IReference[] items) => new() { Type = type, Items = items.ToList() };
-  static ReferenceValue Value(string id, object value = null) => new() { Id = id, Value = value ?? 0d };
   static ReferenceRewardUniversal Reward(string id, double amount) => new() { ResourceId = "resources." + id, Amount = amount };
-  static ReferencePriceResource Gold(double amount) => new() { ResourceId = "resources.gold", Amount = amount };
-  static ReferenceBonusFarm Bonus(string id, bool slot, int group = 0) => new() { Id = id, SlotAttachment = slot, SlotGroup = group, Grades = { new() { Price = Gold(10) } } };
-  static ReferenceSilo Silo(int period, bool levelUp, double price) => new() { Id = "silo" + period, Period = period, Delta = 30, LevelUp = levelUp, Price = Gold(price) };
+  static ReferenceBonusFarm Bonus(string id, bool slot, int group = 0) => new() { Id = id, SlotAttachment = slot, SlotGroup = group, Grades = { new() { Price = Cost(10) } } };
+  static ReferenceSilo Silo(int period, bool levelUp, double price) => new() { Id = "silo" + period, Period = period, Delta = 30, LevelUp = levelUp, Price = Cost(price) };
   static ReferenceLootBox Box(string id, double weight) => new() { Id = id, Rewards = Refs(RT.None, new ReferenceRewardWeight { Weight = weight }, new ReferenceRewardWeight { Weight = 100 - weight }) };
 
   // The farm scene: UI, localization, coroutines, rank and data statics over the farm's references;
@@ -50,12 +41,10 @@ public class FarmWindowsTests : ISubscriber
     if (step > 0) PlayerPrefs.SetString(DataManager.SaveKey, "{'farm':{'tutorials':{'tutorial':{'step':" + step + "}}}}");
     var statics = new GameObject("statics", typeof(UIManager), typeof(Localization), typeof(Coroutines));
     SetField(statics.AddComponent<RankSystem>(), "ranks", Enumerable.Range(1, 6).Select(i => new ReferenceRank { Level = i, Experience = i * 10 - 10 }));
-    StaticType.UI.AddSubscriber(this);
+    heard = new Recorder();
     var steps = new double[] { 1, 100, 0, 5, 0, 200, 2 }.Concat(new double[11]).Select((count, i) => new ReferenceTutorialStep { Id = i == 0 ? "stuff_level" : "step{0}", Count = count });
-    var references = ScriptableObject.CreateInstance<ReferencesContainerBase>();
-    SetField(references, "collections", new[]
-    {
-      Refs(RT.Resources, "gold gems experience market swipes time daily lootBox plant".Split(' ').Select(name => Value("resources." + name)).ToArray()),
+    Load(nameof(ProfileFaculty),
+      Refs(RT.Resources, "gold gems experience market swipes time daily lootBox plant".Split(' ').Select(name => Value("resources." + name, 0d)).ToArray()),
       Refs(RT.Longs, Value("longs.rainbow", 0L)),
       Refs(RT.Bools, Value("bools.rateUs", false)),
       Refs(RT.RewardsCounter, new ReferenceRewardCounter { Id = "rewards.counter.chain", Rewards = Refs(RT.None, Reward("gems", 1)) },
@@ -67,12 +56,7 @@ public class FarmWindowsTests : ISubscriber
       Refs(RT.Quests, Enumerable.Range(1, 4).Select(i => new ReferenceQuestResource { Id = "quest" + i, Name = "Sell {0}", ResourceId = "resources.market", Amount = i, Reward = Reward("gems", 5) }).ToArray()),
       Refs(RT.LootBoxes, Box("resources.lootBox", 70), Box("resources.golden", 90)),
       new ReferenceSilos { Type = RT.Silos, Items = { Silo(60, false, 0), Silo(90, false, 100), Silo(120, true, 200) } },
-      Refs(RT.TimeBonuses, new ReferenceTimeBonus { Id = "timeBonuses.sun", Duration = 2 }, new ReferenceTimeBonus { Id = "timeBonuses.rainbow", Duration = 600 }),
-    });
-    var data = new GameObject("data");
-    data.SetActive(false);
-    Make<DataManager>(data, ("profileClass", nameof(ProfileFaculty)), ("references", references));
-    data.SetActive(true);
+      Refs(RT.TimeBonuses, new ReferenceTimeBonus { Id = "timeBonuses.sun", Duration = 2 }, new ReferenceTimeBonus { Id = "timeBonuses.rainbow", Duration = 600 }));
     farm = RT.Farm.GetDatas<DataFaculty>();
   }
 
@@ -105,9 +89,7 @@ public class FarmWindowsTests : ISubscriber
 
   static void Item<T>(UIItemType type) where T : MonoBehaviour
   {
-    var prefab = NewPrefab(type.ToString());
-    prefab.AddComponent<RectTransform>();
-    Register(ExtensionMethods.ItemsPath + type, Make<T>(prefab).gameObject);
+    Make<T>(Prefab(type).gameObject);
   }
 
   [Fact]
@@ -122,10 +104,10 @@ public class FarmWindowsTests : ISubscriber
     Request(Page.Shop, Page.Quests);
     Assert.True(window.gameObject.activeSelf);
     window.Close();
-    Assert.Equal(Page.Quests, Current);
+    Assert.Equal(Page.Quests, CurrentPage);
     Request(Page.Shop, Page.Base);
     window.Close();
-    Assert.Equal(Page.Settings, Current);
+    Assert.Equal(Page.Settings, CurrentPage);
   }
 
   [Fact]
@@ -185,7 +167,7 @@ public class FarmWindowsTests : ISubscriber
     Run(0.6f);
     Assert.Equal(1, Played("Shop"));
     Button(top, "btnShop").onClick.Invoke();
-    Assert.Equal(Page.Shop, Current);
+    Assert.Equal(Page.Shop, CurrentPage);
     Assert.Equal(1, Played("Shop", UIAnimationEvent.Disable));
     Say(Message.ShopNotification);
     Run(0.6f);
@@ -210,13 +192,13 @@ public class FarmWindowsTests : ISubscriber
     Assert.Equal((2, "Claim"), (items.childCount, Text(daily, "textButton")));
     claim.onClick.Invoke();
     Assert.Equal(50, Res.GetAmount("resources.gold"));
-    Assert.Equal(PopupType.Gold, heard.Last(h => h.message == Message.NewPopup).parameters[0]);
+    Assert.Equal(PopupType.Gold, heard.Popups.Last()[0]);
     Assert.Equal((false, "Tomorrow"), (claim.interactable, Text(daily, "textButton")));
     Add("daily", -86400); // a day later
     Say(Message.DailyNotification);
     claim.onClick.Invoke();
     Assert.Equal(2, Res.GetAmount("resources.lootBox"));
-    Assert.Equal(PopupType.Box, heard.Last(h => h.message == Message.NewPopup).parameters[0]);
+    Assert.Equal(PopupType.Box, heard.Popups.Last()[0]);
     Assert.Equal("Next month", Text(daily, "textButton"));
   }
 
@@ -248,7 +230,7 @@ public class FarmWindowsTests : ISubscriber
   }
 
   [Fact]
-  public void WindowSiloShowsTheNextLevelAndUpgradesWithRankAndGold()
+  public void WindowSiloShowsTheNextLevelAndUpgradesWithRankAndCost()
   {
     Scene();
     Item<ItemSilo>(UIItemType.ItemSilo);
@@ -294,7 +276,7 @@ public class FarmWindowsTests : ISubscriber
     Scene();
     var sun = Button(Window<WindowSun>(null, Permanent), "btnSun");
     sun.onClick.Invoke();
-    Assert.Equal(Page.BonusSun, Current);
+    Assert.Equal(Page.BonusSun, CurrentPage);
     RT.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.sun").Buy(Res, false);
     var coin = Rows<Image>(1)[0];
     Say(Message.IncomeCollected, coin);
@@ -302,7 +284,7 @@ public class FarmWindowsTests : ISubscriber
     Run(0.9f); // 0.8 s at a third of three times the speed
     Assert.Equal(0, sun.transform.childCount);
     Run(1.2f);
-    Assert.Equal((0.5, Page.SunResult), (farm.Slots.IncomeMultiplier, Current));
+    Assert.Equal((0.5, Page.SunResult), (farm.Slots.IncomeMultiplier, CurrentPage));
     Say(Message.IncomeCollected, coin);
     Assert.Equal(0, sun.transform.childCount);
   }
@@ -330,13 +312,13 @@ public class FarmWindowsTests : ISubscriber
     Say(Message.Rate);
     Assert.False(rate.activeSelf);
     Button(settings, "btnStat").onClick.Invoke();
-    Assert.Equal((Page.Stat, Page.Settings), (Current, heard.Last().parameters.Get<Page>(1)));
+    Assert.Equal((Page.Stat, Page.Settings), (CurrentPage, heard.Last().parameters.Get<Page>(1)));
     Button(settings, "btnLanguage").onClick.Invoke();
-    Assert.Equal(Page.Instagram, Current);
+    Assert.Equal(Page.Instagram, CurrentPage);
     Button(settings, "btnPurchases").onClick.Invoke();
     Assert.Equal(Message.RestoreTransactions, heard.Last().message);
     Button(settings, "btnClose").onClick.Invoke();
-    Assert.Equal(Page.Base, Current);
+    Assert.Equal(Page.Base, CurrentPage);
     RT.Bools.GetData<DataBool>("bools.rateUs").Set(true);
     rate.SetActive(true);
     Request(Page.Settings);
@@ -349,7 +331,7 @@ public class FarmWindowsTests : ISubscriber
     Scene();
     RT.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.rainbow").Buy(Res, false);
     Run(1.1f);
-    StaticType.Data.Instance<DataManager>().Save();
+    Save();
     Scene(keep: true);
     var bonus = RT.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.rainbow");
     Assert.Equal(599f, bonus.Left);

@@ -24,8 +24,7 @@ namespace CyreLor.Tests
       grid.spacing = new Vector2(8, 6);
       grid.constraintCount = 4;
       var layout = go.AddComponent<GridAutoLayout>();
-      EngineHost.SetField(layout, "gridLayout", grid);
-      EngineHost.SetField(layout, "maxRows", maxRows);
+      Scene.Set(layout, "gridLayout", grid, "maxRows", maxRows);
 
       EngineHost.Frame(); // Start runs; its coroutine waits one frame
       Assert.Equal(new Vector2(100, 100), grid.cellSize);

@@ -15,34 +15,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static UnityEngine.EngineHost;
+using static CyreLor.Tests.Scene;
 
 namespace CyreLor.Tests
 {
   // Flappy-hero menu, hero skins, merge panel and splat result window.
   public class HeroTests
   {
-    // An ad provider whose shown ad is watched when the test says so (a real ad ends later); it
-    // also hears what the UI static passes on.
-    class Ads : StaticBehaviour, IADS
-    {
-      public override StaticType StaticType => StaticType.AdsIronSource;
-      public Action<string, bool> OnAdsComplete { get; set; }
-      public int Shown;
-      public readonly List<Message> Heard = new List<Message>();
-      Action<bool> pending;
-      public void Init() { }
-      public bool AdAvailable(string placementId) => true;
-      public void ShowAds(string placementId, Action<bool> action = null) { Shown++; pending = action; }
-      public void Watch() => pending(true);
-      public override void Reaction(Message message, params object[] parameters) => Heard.Add(message);
-    }
-
-    Ads ads;
-    static Page CurrentPage => StaticType.UI.Instance<IUI>().CurrentPage;
-
-    static ReferenceCollection Refs(ReferenceType type, params IReference[] items) => new ReferenceCollection { Type = type, Items = items.ToList() };
-    static ReferenceValue Value(string id, object value) => new ReferenceValue { Id = id, Value = value };
-    static ReferencePriceResource Gold(double amount) => new ReferencePriceResource { ResourceId = "resources.gold", Amount = amount };
+    TestAds ads;
     static T Data<T>(ReferenceType type, string id) where T : Data => type.GetData<T>(id);
 
     // The statics a scene holds: data (profile class, references, saved JSON), UI, in-app, ads.
@@ -50,17 +30,9 @@ namespace CyreLor.Tests
     {
       Reset();
       if (saved != null) PlayerPrefs.SetString(DataManager.SaveKey, saved);
-      var container = ScriptableObject.CreateInstance<ReferencesContainerBase>();
-      SetField(container, "collections", refs.ToList());
-      var go = Inactive("statics");
-      var data = go.AddComponent<DataManager>();
-      SetField(data, "profileClass", profile);
-      SetField(data, "references", container);
-      go.AddComponent<UIManager>();
-      go.AddComponent<InAppManager>();
-      ads = go.AddComponent<Ads>();
-      go.SetActive(true);
-      StaticType.UI.AddSubscriber(ads);
+      Load(profile, refs);
+      Add<UIManager>(); Add<InAppManager>();
+      StaticType.UI.AddSubscriber(ads = Add<TestAds>());
     }
 
     // A component on a child of the owner, set into the owner's field of that name.
@@ -72,12 +44,12 @@ namespace CyreLor.Tests
       return part;
     }
 
-    static GameObject Inactive(string name) { var go = new GameObject(name); go.SetActive(false); return go; }
-
     // A window built inactive, its pages and fields set before it wakes.
     static T NewWindow<T>(Page page) where T : Window
     {
-      var window = Inactive(typeof(T).Name).AddComponent<T>();
+      var go = new GameObject(typeof(T).Name);
+      go.SetActive(false);
+      var window = go.AddComponent<T>();
       SetField(window, "pages", new List<Page> { page });
       return window;
     }
@@ -85,7 +57,7 @@ namespace CyreLor.Tests
     [Fact]
     public void FlappyMenuStartsBuildsTowerShowsShortfallAndAsksDailyBonus()
     {
-      var grades = new[] { 150.0, 150, 0 }.Select(price => new ReferenceGradeHero { Price = Gold(price) }).ToList();
+      var grades = new[] { 150.0, 150, 0 }.Select(price => new ReferenceGradeHero { Price = Cost(price) }).ToList();
       Scene(nameof(ProfileHero), null, Refs(ReferenceType.Resources, Value("resources.gold", 190.0)),
         Refs(ReferenceType.Longs, Value("longs.daily.days", 0L)),
         Refs(ReferenceType.Bools, Value("bools.rateUs", false)),
@@ -98,7 +70,7 @@ namespace CyreLor.Tests
       var cost = Part<TextMeshProUGUI>(window, "buildCostAmountText");
       Part<Button>(Part<RateUsHelperHero>(window, "rateUsHelper"), "rateButton");
       window.gameObject.SetActive(true);
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Request(Page.Base);
       Frame();
       var tower = Data<DataTowerHero>(ReferenceType.Towers, "towers.main");
       var gold = Data<DataResource>(ReferenceType.Resources, "resources.gold");
@@ -117,10 +89,10 @@ namespace CyreLor.Tests
 
       var daysBefore = Data<DataLong>(ReferenceType.Longs, "longs.daily.days");
       daysBefore.Set(DateTime.Now.DayOfYear);
-      StaticType.UI.Reaction(Message.UpdateDaily);
+      Say(Message.UpdateDaily);
       Assert.Equal(Page.Base, CurrentPage); // already shown today
       daysBefore.Set(DateTime.Now.DayOfYear - 1);
-      StaticType.UI.Reaction(Message.UpdateDaily);
+      Say(Message.UpdateDaily);
       Assert.Equal(Page.DailyBonus, CurrentPage);
       Assert.Empty(EngineHost.Errors);
     }
@@ -137,10 +109,8 @@ namespace CyreLor.Tests
 
     static void Item<T>(UIItemType type, params (string field, Type component)[] parts) where T : Component
     {
-      var prefab = NewPrefab(type.ToString());
-      var item = prefab.AddComponent<T>();
-      foreach (var (field, component) in parts) SetField(item, field, prefab.AddComponent(component));
-      Register(ExtensionMethods.ItemsPath + type, prefab);
+      var item = Prefab(type).gameObject.AddComponent<T>();
+      foreach (var (field, component) in parts) SetField(item, field, item.gameObject.AddComponent(component));
     }
 
     // Units A (order 3, free, current), B (order 1, store purchase), C (order 2, from 50 gold); 100 gold held.
@@ -148,7 +118,7 @@ namespace CyreLor.Tests
     {
       ReferenceUnitHero Unit(string id, int order) => new ReferenceUnitHero { Id = id, Name = id, Icon = "icons/" + id, Description = id + " desc", Order = order };
       var (a, b, c) = (Unit("A", 3), Unit("B", 1), Unit("C", 2));
-      (a.Current, b.PurchaseId, c.Unlock) = (true, Knight, Gold(50));
+      (a.Current, b.PurchaseId, c.Unlock) = (true, Knight, Cost(50));
       Scene(nameof(ProfileHero), null, Refs(ReferenceType.Resources, Value("resources.gold", 100.0)),
         Refs(ReferenceType.Longs, Value("zalrarel.citygangs.removeadsDate", 0L)),
         Refs(ReferenceType.Purchases, new[] { RemoveAds, Offer, Knight }.Select(id => (IReference)new ReferencePurchase { Id = id, BaseCost = 4.99 }).ToArray()),
@@ -171,7 +141,7 @@ namespace CyreLor.Tests
     public void SkinsListsSelectsScrollsBuysAndOffersAdsOnHide()
     {
       Skins();
-      StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
+      Request(Page.Shop);
       Assert.Equal(new[] { "icons/C", "icons/A", "icons/B" }, Icons);
       Assert.Equal((true, "A", 0.5f), (root.GetChild(1).GetComponent<Toggle>().isOn, skinName.text, scroller.normalizedPosition.x));
 
@@ -193,12 +163,12 @@ namespace CyreLor.Tests
       Assert.Equal((1L, false), (knight.Count, unlock.activeSelf));
       Assert.Equal(new[] { "icons/B", "icons/C", "icons/A" }, Icons);
 
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Request(Page.Base);
       ads.Watch();
-      Assert.Equal((1, Page.RemoveAds), (ads.Shown, CurrentPage));
-      StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
-      Assert.Equal(1, ads.Shown); // once a day
+      Assert.Equal((1, Page.RemoveAds), (ads.Shown.Count, CurrentPage));
+      Request(Page.Shop);
+      Request(Page.Base);
+      Assert.Equal(1, ads.Shown.Count); // once a day
       Assert.Empty(EngineHost.Errors);
     }
 
@@ -215,9 +185,9 @@ namespace CyreLor.Tests
     {
       Skins();
       Own(owned);
-      StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
-      Assert.Equal((0, Page.Base), (ads.Shown, CurrentPage));
+      Request(Page.Shop);
+      Request(Page.Base);
+      Assert.Equal((0, Page.Base), (ads.Shown.Count, CurrentPage));
     }
 
     [Fact]
@@ -257,11 +227,10 @@ namespace CyreLor.Tests
       var window = NewWindow<WindowResultSplat>(Page.Result);
       texts = new[] { "title1", "valueTime", "valueMoves" }.Select(field => Part<TextMeshProUGUI>(window, field)).ToArray();
       Part<Button>(window, "buttonDouble");
-      SetField(window, "priceNext", new ReferencePriceAds { PlacementId = "result" });
-      SetField(window, "dataCheat", new ReferenceGetter(ReferenceType.Bools, "bools.cheat"));
+      Set(window, "priceNext", new ReferencePriceAds { PlacementId = "result" }, "dataCheat", new ReferenceGetter(ReferenceType.Bools, "bools.cheat"));
       var next = Part<Button>(window, "buttonNext");
       window.gameObject.SetActive(true);
-      StaticType.UI.Reaction(Message.RequestPage, Page.Result);
+      Request(Page.Result);
       return next;
     }
 
@@ -272,17 +241,17 @@ namespace CyreLor.Tests
       Assert.Equal(new[] { "main_level 6", "01:15", "42" }, texts.Select(text => text.text));
       for (int close = 1; close <= 3; close++)
       {
-        Assert.Equal(0, ads.Shown);
-        StaticType.UI.Reaction(Message.RequestPage, Page.Result);
+        Assert.Equal(0, ads.Shown.Count);
+        Request(Page.Result);
         next.onClick.Invoke();
         Assert.Equal(Page.Base, CurrentPage);
       }
       ads.Watch();
-      Assert.Equal((1, Page.NoAds), (ads.Shown, CurrentPage));
+      Assert.Equal((1, Page.NoAds), (ads.Shown.Count, CurrentPage));
 
       for (int close = 4; close <= 6; close++) next.onClick.Invoke();
       ads.Watch();
-      Assert.Equal((2, Page.Base), (ads.Shown, CurrentPage)); // NoAds once a day
+      Assert.Equal((2, Page.Base), (ads.Shown.Count, CurrentPage)); // NoAds once a day
       Assert.Empty(EngineHost.Errors);
     }
 
@@ -294,7 +263,7 @@ namespace CyreLor.Tests
       var next = Splat(cheat, out _);
       if (removeAds) Own("cyronor.rollandsplat.removeads");
       for (int close = 0; close < 3; close++) next.onClick.Invoke();
-      Assert.Equal((0.0, 0), (Data<DataResource>(ReferenceType.Resources, "resources.resultCloseCount").Value, ads.Shown));
+      Assert.Equal((0.0, 0), (Data<DataResource>(ReferenceType.Resources, "resources.resultCloseCount").Value, ads.Shown.Count));
     }
   }
 }

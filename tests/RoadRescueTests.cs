@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static CyreLor.Tests.Scene;
 
 namespace CyreLor.Tests
 {
@@ -29,14 +30,14 @@ namespace CyreLor.Tests
     static RoadRescueScene Built(int levels = 1, int completed = 0, float seconds = 1)
     {
       var scene = Scene(levels, completed);
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Request(Page.Base);
       EngineHost.Run(seconds);
       return scene;
     }
 
     static void Battle(RoadRescueScene scene, Func<bool> until)
     {
-      StaticType.UI.Reaction(Message.ToBattle);
+      Say(Message.ToBattle);
       EngineHost.HoldMouse();
       for (int i = 0; i < 1500 && !until(); i++) EngineHost.Frame();
     }
@@ -100,7 +101,7 @@ namespace CyreLor.Tests
       EngineHost.Run(1);
       Assert.Equal(steps, units.Select(u => (u.CurrentStage, u.CurrentIndex)));
 
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Request(Page.Base);
       EngineHost.Run(1);
       Assert.Equal(5, scene.Units.Count);
       Assert.All(units, u => Assert.True(u == null));
@@ -126,7 +127,7 @@ namespace CyreLor.Tests
       Assert.Single(spawned);
 
       var before = spawned.ToList();
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Request(Page.Base);
       EngineHost.Run(0.2f);
       Assert.Same(spawned, Traffic(scene));
       Assert.True(before[0] == null);
@@ -184,24 +185,11 @@ namespace CyreLor.Tests
       var container = ScriptableObject.CreateInstance<ReferencesContainerRoadResque>();
       var (scenes, farm, actions) = (new ReferenceLevels(), new ReferenceFarmResque(), new ReferenceActionsADS());
       var resources = new ReferenceCollection { Type = ReferenceType.Resources };
-      EngineHost.SetField(container, "levels", scenes);
-      EngineHost.SetField(container, "farm", farm);
-      EngineHost.SetField(container, "advertisements", actions);
-      EngineHost.SetField(container, "collections", new List<ReferenceCollection> { resources });
+      Set(container, "levels", scenes, "farm", farm, "advertisements", actions, "collections", new List<ReferenceCollection> { resources });
       Assert.Same(scenes, container.GetRefs<ReferenceCollection>(ReferenceType.Scenes));
       Assert.Same(farm, container.GetRefs<ReferenceCollection>(ReferenceType.FarmRescue));
       Assert.Same(actions, container.GetRefs<ReferenceCollection>(ReferenceType.Actions));
       Assert.Same(resources, container.GetRefs<ReferenceCollection>(ReferenceType.Resources));
-    }
-
-    class TestAds : StaticBehaviour, IADS
-    {
-      public readonly List<string> Shown = new List<string>();
-      public override StaticType StaticType => StaticType.AdsIronSource;
-      public Action<string, bool> OnAdsComplete { get; set; }
-      public void Init() => Shown.Clear();
-      public bool AdAvailable(string placementId) => true;
-      public void ShowAds(string placementId, Action<bool> action = null) => Shown.Add(placementId);
     }
 
     [Theory]
@@ -212,7 +200,7 @@ namespace CyreLor.Tests
     {
       Built(levels: 12, completed: completed);
       var ads = new GameObject("ads").AddComponent<TestAds>();
-      StaticType.UI.Reaction(Message.ToHangar, noAds);
+      Say(Message.ToHangar, noAds);
       Assert.Equal(Enumerable.Repeat("Interstitial", shown), ads.Shown);
     }
 
@@ -220,17 +208,17 @@ namespace CyreLor.Tests
     public void ToBattleWaitsForTheChainAndNoLevelsLeftBuildsNothing()
     {
       var scene = Scene();
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
-      StaticType.UI.Reaction(Message.ToBattle);
+      Request(Page.Base);
+      Say(Message.ToBattle);
       EngineHost.Frame();
-      StaticType.UI.Reaction(Message.ToBattle);
+      Say(Message.ToBattle);
       Assert.Equal(Page.Base, scene.Page);
       EngineHost.Frame();
-      StaticType.UI.Reaction(Message.ToBattle);
+      Say(Message.ToBattle);
       Assert.Equal(Page.GameMode, scene.Page);
 
       scene = Scene(levels: 1, completed: 1);
-      StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+      Request(Page.Base);
       EngineHost.Run(1);
       Assert.Null(scene.Level);
       Assert.Contains("Error: All levels complete!", EngineHost.Logs);

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using CyreLor.UI;
 using UnityEngine;
 
@@ -14,15 +16,23 @@ namespace CyreLor.Tests
     public static DataManager Start(bool keepSave, params ReferenceCollection[] collections)
     {
       EngineHost.Reset(keepPlayerPrefs: keepSave);
-      var references = ScriptableObject.CreateInstance<ReferencesContainerBase>();
-      EngineHost.SetField(references, "collections", collections.ToList());
       Add<UIManager>(); Add<Localization>(); Add<DevelopmentInfo>();
-      return Add<DataManager>(null, "references", references);
+      return Load(nameof(ProfileBase), collections);
     }
+
+    /// <summary>The data static with the profile class; its container holds the collections.</summary>
+    public static DataManager Load(string profile, params ReferenceCollection[] collections) =>
+      Add<DataManager>(null, "profileClass", profile, "references", Set(ScriptableObject.CreateInstance<ReferencesContainerBase>(), "collections", collections.ToList()));
+
+    public static void Save() => StaticType.Data.Instance<DataManager>().Save();
+    public static DataResources Res => ReferenceType.Resources.GetDatas<DataResources>();
+    public static Dictionary<string, object> Json(object value) => JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(value));
 
     public static ReferenceCollection Refs(ReferenceType type, params IReference[] items) => new ReferenceCollection { Type = type, Items = items.ToList() };
 
     public static ReferenceValue Value(string id, object value) => new ReferenceValue { Id = id, Value = value, Icon = "Icons/" + id };
+
+    public static ReferencePriceResource Cost(double amount, string resource = "gold") => new ReferencePriceResource { ResourceId = "resources." + resource, Amount = amount };
 
     /// <summary>A new UI object (under parent when given) with a T whose fields (name, value pairs) are set before it wakes.</summary>
     public static T Add<T>(Component parent = null, params object[] fields) where T : Component
@@ -50,16 +60,32 @@ namespace CyreLor.Tests
     }
 
     public static Page CurrentPage => StaticType.UI.Instance<IUI>().CurrentPage;
-    public static void Request(params object[] parameters) => StaticType.UI.Reaction(Message.RequestPage, parameters);
+    public static void Say(Message message, params object[] parameters) => StaticType.UI.Reaction(message, parameters);
+    public static void Request(params object[] parameters) => Say(Message.RequestPage, parameters);
   }
 
   /// <summary>Hears what the UI static passes on.</summary>
-  class Recorder : ISubscriber
+  class Recorder : List<(Message message, object[] parameters)>, ISubscriber
   {
-    public readonly List<(Message message, object[] parameters)> Heard = new List<(Message, object[])>();
     public string Description { get; set; } = "recorder";
     public Recorder() => StaticType.UI.AddSubscriber(this);
-    public void Reaction(Message message, params object[] parameters) => Heard.Add((message, parameters));
+    public void Reaction(Message message, params object[] parameters) => Add((message, parameters));
+    public List<object[]> Popups => this.Where(h => h.message == Message.NewPopup).Select(h => h.parameters).ToList();
+  }
+
+  /// <summary>An ad provider that keeps the placements it shows and watches a shown ad when the test says so (a real ad ends later); it also keeps what it hears.</summary>
+  class TestAds : StaticBehaviour, IADS
+  {
+    public override StaticType StaticType => StaticType.AdsIronSource;
+    public Action<string, bool> OnAdsComplete { get; set; }
+    public readonly List<string> Shown = new List<string>();
+    public readonly List<Message> Heard = new List<Message>();
+    Action<bool> pending;
+    public void Init() => Shown.Clear();
+    public bool AdAvailable(string placementId) => true;
+    public void ShowAds(string placementId, Action<bool> action = null) { Shown.Add(placementId); pending = action; }
+    public void Watch() => pending(true);
+    public override void Reaction(Message message, params object[] parameters) => Heard.Add(message);
   }
 
   /// <summary>A list item that keeps what it was initialized with.</summary>
