@@ -59,7 +59,7 @@ namespace CyreLor.Tests
     }
 
     [Fact]
-    public void AdsIronSourceReportsRewardsOfItsPlacementAndFailuresOnce()
+    public void AdsIronSourceReportsRewardsOfItsPlacementAndAnswersAfterAFailure()
     {
       EngineHost.Reset();
       EngineHost.Platform = RuntimePlatform.Android;
@@ -88,10 +88,11 @@ namespace CyreLor.Tests
       var second = new List<bool>();
       ads.ShowAds("int", inter.Add);
       ads.ShowAds("int", first.Add); // not loaded yet: fails
-      ads.ShowAds("int", second.Add);
+      EngineHost.Frame();
+      ads.ShowAds("int", second.Add); // ready again after the failure
       Assert.Equal(new[] { true, true }, inter);
       Assert.Equal(new[] { false }, first);
-      Assert.Empty(second);
+      Assert.Equal(new[] { true }, second);
     }
 
     [Fact]

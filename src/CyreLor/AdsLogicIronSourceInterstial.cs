@@ -38,24 +38,21 @@ namespace CyreLor
         private void InterstitialAdLoadFailedEvent(IronSourceError error)
         {
             Debug.LogError($"InterstitialAdLoadFailedEvent: {error}");
-            // The callback is cleared after reporting, so the caller hears at most one false. A
-            // new load is requested straight away.
+            // The caller hears false. A new load is requested straight away.
             if (callback != null)
             {
                 callback(false);
-                callback = null;
             }
             Load();
         }
 
         private void InterstitialAdShowFailedEvent(IronSourceError error)
         {
-            // Handled like a load failure: report false once, then reload.
+            // Handled like a load failure: report false, then reload.
             Debug.LogError($"InterstitialAdShowFailedEvent: {error}");
             if (callback != null)
             {
                 callback(false);
-                callback = null;
             }
             Load();
         }
@@ -89,8 +86,7 @@ namespace CyreLor
         }
 
         /// <summary>
-        /// Closing counts as success. The callback is not cleared here, so after a failure nothing
-        /// is reported. The reload prepares the next Show.
+        /// Closing counts as success. The reload prepares the next Show.
         /// </summary>
         private void InterstitialAdClosedEvent()
         {
