@@ -141,6 +141,8 @@ namespace CyreLor.Tests
     public void SkinsListsSelectsScrollsBuysAndOffersAdsOnHide()
     {
       Skins();
+      Request(Page.Base);
+      Assert.Empty(ads.Shown); // never shown, so not hidden
       Request(Page.Shop);
       Assert.Equal(new[] { "icons/C", "icons/A", "icons/B" }, Icons);
       Assert.Equal((true, "A", 0.5f), (root.GetChild(1).GetComponent<Toggle>().isOn, skinName.text, scroller.normalizedPosition.x));

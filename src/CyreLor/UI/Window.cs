@@ -5,7 +5,7 @@ namespace CyreLor.UI
 {
   /// <summary>
   /// A window of the UI static: shows itself when a SetPage names one of its pages and hides
-  /// otherwise. Init runs once; AfterShow on each show and AfterHide when it goes from shown to hidden.
+  /// otherwise. Init runs once; AfterShow on each show and AfterHide when a shown window is hidden.
   /// </summary>
   public class Window : UIBase, ISubscriber
   {
@@ -13,6 +13,7 @@ namespace CyreLor.UI
     [SerializeField] protected Page defaultPageOnClose = Page.Base;
     protected Page pageOnClose = Page.Base;
     private bool initialized;
+    private bool shown;
 
     public virtual string Description { get => "[Window] " + name; set => name = value; }
 
@@ -43,7 +44,9 @@ namespace CyreLor.UI
 
     public void Show(bool show, params object[] parameters)
     {
-      bool wasShown = gameObject.activeSelf;
+      // Active in the scene is not shown: a window must be active to wake, so only a show counts.
+      bool wasShown = shown;
+      shown = show;
       gameObject.SetActive(show);
       if (show)
       {
