@@ -5,6 +5,7 @@ using System.Reflection;
 using CyreLor.FARM;
 using CyreLor.UI;
 using CyreLor.UI.FARM;
+using Store;
 using UnityEngine;
 using UnityEngine.UI;
 using UTTools;
@@ -39,7 +40,7 @@ public class FarmWindowsTests
   {
     Reset(keepPlayerPrefs: keep);
     if (step > 0) PlayerPrefs.SetString(DataManager.SaveKey, "{'farm':{'tutorials':{'tutorial':{'step':" + step + "}}}}");
-    var statics = new GameObject("statics", typeof(UIManager), typeof(Localization), typeof(Coroutines));
+    var statics = new GameObject("statics", typeof(UIManager), typeof(Localization), typeof(Coroutines), typeof(InAppManager));
     SetField(statics.AddComponent<RankSystem>(), "ranks", Enumerable.Range(1, 6).Select(i => new ReferenceRank { Level = i, Experience = i * 10 - 10 }));
     heard = new Recorder();
     var steps = new double[] { 1, 100, 0, 5, 0, 200, 2 }.Concat(new double[11]).Select((count, i) => new ReferenceTutorialStep { Id = i == 0 ? "stuff_level" : "step{0}", Count = count });
@@ -47,6 +48,7 @@ public class FarmWindowsTests
       Refs(RT.Resources, "gold gems experience market swipes time daily lootBox plant".Split(' ').Select(name => Value("resources." + name, 0d)).ToArray()),
       Refs(RT.Longs, Value("longs.rainbow", 0L)),
       Refs(RT.Bools, Value("bools.rateUs", false)),
+      Refs(RT.Purchases, new ReferencePurchase { Id = Restored }),
       Refs(RT.RewardsCounter, new ReferenceRewardCounter { Id = "rewards.counter.chain", Rewards = Refs(RT.None, Reward("gems", 1)) },
         new ReferenceRewardCounter { Id = "rewards.counter.daily", Rewards = Refs(RT.None, Reward("gold", 50), Reward("lootBox", 2)), Requirement = new() { ResourceId = "resources.daily", Period = 86400 } }),
       Refs(RT.Tutorials, new ReferenceTutorial { Id = "tutorial", Steps = steps.ToList() }),
@@ -323,6 +325,25 @@ public class FarmWindowsTests
     rate.SetActive(true);
     Request(Page.Settings);
     Assert.False(rate.activeSelf);
+  }
+
+  const string Restored = "farm.restored";
+
+  [Fact]
+  public void WindowSettingsFarmRestoresWhatTheStoreSoldToAnEarlierProfile()
+  {
+    DataPurchase Restore()
+    {
+      Button(Window<WindowSettingsFarm>(null, On(Page.Settings)), "btnPurchases").onClick.Invoke();
+      return RT.Purchases.GetData<DataPurchase>(Restored);
+    }
+    Scene();
+    Assert.Equal(0, Restore().Count); // nothing paid
+    StoreBilling.Pay(Restored);
+    RT.Purchases.GetData<DataPurchase>(Restored).Buy();
+    Scene(); // a new profile
+    Restore();
+    Assert.Equal(1, Restore().Count); // counted once
   }
 
   [Fact]
