@@ -54,22 +54,30 @@ namespace CyreLor.Tests
       return window;
     }
 
-    [Fact]
-    public void FlappyMenuStartsBuildsTowerShowsShortfallAndAsksDailyBonus()
+    // The flappy-hero menu on the Base page: 190 gold, a tower of grades at 150, 150 and 0.
+    WindowMainMenuFlappyHero Menu(string saved = null)
     {
       var grades = new[] { 150.0, 150, 0 }.Select(price => new ReferenceGradeHero { Price = Cost(price) }).ToList();
-      Scene(nameof(ProfileHero), null, Refs(ReferenceType.Resources, Value("resources.gold", 190.0)),
+      Scene(nameof(ProfileHero), saved, Refs(ReferenceType.Resources, Value("resources.gold", 190.0)),
         Refs(ReferenceType.Longs, Value("longs.daily.days", 0L)),
         Refs(ReferenceType.Bools, Value("bools.rateUs", false)),
         Refs(ReferenceType.Towers, new ReferenceTowerHero { Id = "towers.main", Grades = grades }));
       var window = NewWindow<WindowMainMenuFlappyHero>(Page.Base);
-      var start = Part<Button>(window, "gameStart");
-      var build = Part<Button>(window, "buildButton").gameObject;
-      var caption = Part<RectTransform>(window, "buildInCaptionPlacer").gameObject;
-      var shortfall = Part<TextMeshProUGUI>(window, "buildInAmountText");
-      var cost = Part<TextMeshProUGUI>(window, "buildCostAmountText");
+      foreach (var field in new[] { "gameStart", "buildButton" }) Part<Button>(window, field);
+      Part<RectTransform>(window, "buildInCaptionPlacer");
+      foreach (var field in new[] { "buildInAmountText", "buildCostAmountText" }) Part<TextMeshProUGUI>(window, field);
       Part<Button>(Part<RateUsHelperHero>(window, "rateUsHelper"), "rateButton");
       window.gameObject.SetActive(true);
+      return window;
+    }
+
+    [Fact]
+    public void FlappyMenuStartsBuildsTowerAndShowsShortfall()
+    {
+      var window = Menu();
+      T Field<T>(string field) => GetField<T>(window, field);
+      var (start, build, caption) = (Field<Button>("gameStart"), Field<Button>("buildButton").gameObject, Field<RectTransform>("buildInCaptionPlacer").gameObject);
+      var (shortfall, cost) = (Field<TextMeshProUGUI>("buildInAmountText"), Field<TextMeshProUGUI>("buildCostAmountText"));
       Request(Page.Base);
       Frame();
       var tower = Data<DataTowerHero>(ReferenceType.Towers, "towers.main");
@@ -86,15 +94,26 @@ namespace CyreLor.Tests
       Build();
       Assert.True(tower.Max);
       Assert.Equal((false, false), (build.activeSelf, caption.activeSelf));
-
-      var daysBefore = Data<DataLong>(ReferenceType.Longs, "longs.daily.days");
-      daysBefore.Set(DateTime.Now.DayOfYear);
-      Say(Message.UpdateDaily);
-      Assert.Equal(Page.Base, CurrentPage); // already shown today
-      daysBefore.Set(DateTime.Now.DayOfYear - 1);
-      Say(Message.UpdateDaily);
-      Assert.Equal(Page.DailyBonus, CurrentPage);
       Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void DailyBonusStaticAsksTheMenuForTheDailyPageOnceADay()
+    {
+      void Start(string saved)
+      {
+        Menu(saved);
+        Add<DailyBonusManager>();
+        Frame();
+      }
+      Start(null);
+      Assert.Equal(Page.DailyBonus, CurrentPage); // the first start of the day
+      Request(Page.Base);
+      Pause(true);
+      Pause(false);
+      Assert.Equal(Page.Base, CurrentPage); // back from pause the same day
+      Start(PlayerPrefs.GetString(DataManager.SaveKey)); // saved on pause
+      Assert.Equal(Page.Base, CurrentPage);
     }
 
     const string RemoveAds = "zalrarel.citygangs.removeads", Offer = "zalrarel.citygangs.offers.ironman", Knight = "hero.knight";
