@@ -86,16 +86,20 @@ namespace CyreLor.Tests
     }
 
     [Fact]
-    public void CrashFailsTheRunStopsInputAndTheRetryChainIsFiveAgain()
+    public void CrashFailsTheRunWithItsShareStopsInputAndTheRetryChainIsFiveAgain()
     {
       var scene = Built();
       var level = scene.Level;
       Battle(scene, () => scene.Units.Count == 6);
       var units = scene.Units.ToList();
-      units[3].gameObject.SendMessage("OnTriggerEnter", Tagged("Collider"));
-
-      var share = units[3].DistancePercent;
-      Assert.Equal(new object[] { Page.Fail, share, share > 0.5f }, scene.Log.Pages[^1]);
+      void Crash(UnitResque unit, float min, float max, bool revive)
+      {
+        unit.gameObject.SendMessage("OnTriggerEnter", Tagged("Collider"));
+        var fail = scene.Log.Pages[^1];
+        Assert.Equal((Page.Fail, revive), (fail.Get<Page>(0), fail.Get<bool>(0)));
+        Assert.InRange(fail.Get<float>(0), min, max); // the share of the road behind the unit
+      }
+      Crash(units[3], 0.05f, 0.5f, false); // near the start
       Assert.All(units, u => Assert.False(u.InputOn));
       var steps = units.Select(u => (u.CurrentStage, u.CurrentIndex)).ToList();
       EngineHost.Run(1);
@@ -106,6 +110,8 @@ namespace CyreLor.Tests
       Assert.Equal(5, scene.Units.Count);
       Assert.All(units, u => Assert.True(u == null));
       Assert.Same(level, scene.Level); // a retry of the same level keeps its road
+      Battle(scene, () => scene.Units.Count == 9);
+      Crash(scene.Units[0], 0.5f, 1, true); // past half
       Assert.Empty(EngineHost.Errors);
     }
 

@@ -65,6 +65,8 @@ namespace CyreLor.ROADRESQUE
             }
         }
         public GameObject Passenger { get; set; }
+        /// <summary>Where the road that Generate built ends; it starts at the origin.</summary>
+        public Vector3 EndPosition { get; private set; }
         public SpawnResque PlayerSpawn => playerSpawn;
 
         private void Start()
@@ -87,6 +89,7 @@ namespace CyreLor.ROADRESQUE
                 }
                 endPosition = Create(i, 0, endPosition);
             }
+            EndPosition = endPosition;
             return;
         }
 
@@ -113,6 +116,7 @@ namespace CyreLor.ROADRESQUE
                     instance.Index = 5 + i;
                     instance.CurrentIndex = instance.Index;
                     instance.Target = target;
+                    instance.Level = this;
                     units.Add(instance);
                 }
             }

@@ -120,6 +120,8 @@ namespace CyreLor.ROADRESQUE
         {
             InputOn = true;
             CurrentIndex = Index;
+            // The whole road, from its start at the origin to its end.
+            fullDistance = Vector3.Distance(Vector3.zero, Level.EndPosition);
         }
 
         public void SetSpeed(Clamper speed)
@@ -196,6 +198,8 @@ namespace CyreLor.ROADRESQUE
 
         private void Move()
         {
+            // Traffic has no level; a unit of the chain measures how far the road's end is.
+            if (Level != null) currentDistance = Vector3.Distance(transform.position, Level.EndPosition);
             if (!CanMove) return;
 
             // Snaps to the target within 0.25 so a fast unit does not keep overshooting it.
