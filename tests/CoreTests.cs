@@ -44,23 +44,33 @@ namespace CyreLor.Tests
       Assert.Equal(42, ReferenceType.Longs.GetData<DataLong>("longs.best").Value);
     }
 
-    [Theory]
-    [InlineData(CollectionType.Datas, typeof(DataLong))]
-    [InlineData(CollectionType.Refs, typeof(ReferenceValue))]
-    public void WindowCollectionDrawsOneItemPerElementAndReinitializesThem(CollectionType type, System.Type element)
+    [Fact]
+    public void WindowCollectionDrawsOneItemPerElementAndRedrawsThemWhenShownAgain()
     {
-      Start(Refs(ReferenceType.Longs, Value("a", 1), Value("b", 2)));
-      Prefab(UIItemType.ItemTip).gameObject.AddComponent<TestItem>();
-      var parent = Add<RectTransform>();
-      Add<WindowCollection>(null, "pages", new[] { Page.Shop }, "itemsParent", parent, "collectionType", type, "itemType", UIItemType.ItemTip, "referenceType", ReferenceType.Longs);
+      Start(Refs(ReferenceType.RewardPlaces, new ReferenceRewardPlace { Place = 3, Amount = 50 }, new ReferenceRewardPlace { Place = 4, MaxPlace = 10, Amount = 20 }),
+        Refs(ReferenceType.Longs, Value("a", 1), Value("b", 2)));
+      var row = Prefab(UIItemType.ItemRewardPlace);
+      Set(row.gameObject.AddComponent<ItemRewardPlace>(), "place", Add<TextMeshProUGUI>(row), "reward", Add<TextMeshProUGUI>(row));
+      var item = Prefab(UIItemType.ItemObject);
+      Set(item.gameObject.AddComponent<ItemObjectCrowd>(), "toggle", Add<Toggle>(item), "icon", Add<Image>(item));
+      RectTransform Window(CollectionType type, UIItemType itemType, ReferenceType referenceType)
+      {
+        var parent = Add<RectTransform>();
+        Add<WindowCollection>(null, "pages", new[] { Page.Shop }, "itemsParent", parent, "collectionType", type, "itemType", itemType, "referenceType", referenceType);
+        return parent;
+      }
+      var places = Window(CollectionType.Refs, UIItemType.ItemRewardPlace, ReferenceType.RewardPlaces);
+      var objects = Window(CollectionType.Datas, UIItemType.ItemObject, ReferenceType.Longs);
       Request(Page.Shop);
-      var items = parent.GetComponentsInChildren<TestItem>();
-      Assert.Equal(2, items.Length);
-      Assert.IsType(element, items[1].Inits[0][0]);
+      var texts = places.GetComponentsInChildren<TextMeshProUGUI>();
+      var icons = objects.GetComponentsInChildren<Image>();
+      foreach (var text in texts) text.text = "";
+      foreach (var icon in icons) icon.sprite = null;
       Request(Page.Base);
-      Request(Page.Shop);
-      Assert.Equal(2, parent.childCount);
-      Assert.Equal(2, items[1].Inits.Count);
+      Request(Page.Shop); // drawn once, redrawn on the later show
+      Assert.Equal((2, 2), (places.childCount, objects.childCount));
+      Assert.Equal(new[] { "3", "50", "4-10", "20" }, texts.Select(t => t.text));
+      Assert.Equal(new[] { "Icons/a", "Icons/b" }, icons.Select(i => i.sprite.name));
     }
 
     [Theory]
@@ -71,7 +81,6 @@ namespace CyreLor.Tests
     public void WindowCollectionLogsAMissingSettingAndDrawsNothing(string field, object value, string error)
     {
       Start(Refs(ReferenceType.Longs, Value("a", 1)));
-      Prefab(UIItemType.ItemTip).gameObject.AddComponent<TestItem>();
       var parent = Add<RectTransform>();
       var window = Add<WindowCollection>(null, "pages", new[] { Page.Shop }, "itemsParent", parent, "itemType", UIItemType.ItemTip, "referenceType", ReferenceType.Longs);
       Set(window, field, value);

@@ -87,14 +87,4 @@ namespace CyreLor.Tests
     public void Watch() => pending(true);
     public override void Reaction(Message message, params object[] parameters) => Heard.Add(message);
   }
-
-  /// <summary>A list item that keeps what it was initialized with.</summary>
-  class TestItem : MonoBehaviour, IUIItem
-  {
-    public readonly List<object[]> Inits = new List<object[]>();
-    public int ID { get; set; }
-    public UIItemType ItemType => UIItemType.ItemTip;
-    public void Initialize(params object[] parameters) => Inits.Add(parameters);
-    public void DestroySelf() => Destroy(gameObject);
-  }
 }

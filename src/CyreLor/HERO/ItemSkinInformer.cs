@@ -16,10 +16,14 @@ namespace CyreLor.HERO
         public int ID { get; set; }
         public UIItemType ItemType => UIItemType.ItemSkinInformer;
 
-        public void Initialize(params object[] parameters) => UpdateItem(parameters.Get<DataUnitHero>(0));
+        private DataUnitHero unit;
+
+        /// <summary>Takes the unit; called again with no parameters, it redraws it.</summary>
+        public void Initialize(params object[] parameters) => UpdateItem(parameters.Get<DataUnitHero>(0) ?? unit);
 
         public void UpdateItem(DataUnitHero unit)
         {
+            this.unit = unit;
             icon.sprite = ResourcesLoader.Load<Sprite>(unit.Reference.Icon);
             description.text = unit.Reference.Description.Translate();
         }

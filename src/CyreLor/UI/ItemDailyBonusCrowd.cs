@@ -17,14 +17,19 @@ namespace CyreLor.UI
 
     public int ID { get; set; }
     public UIItemType ItemType => UIItemType.ItemDailyBonus;
+    private ReferenceRewardUniversal reward;
+    private int counter;
 
-    /// <summary>Parameters, in any order: the rewards counter's value and the day's reward.</summary>
+    /// <summary>
+    /// Parameters, in any order: the rewards counter's value and the day's reward; called again
+    /// with no parameters, it redraws them.
+    /// </summary>
     public void Initialize(params object[] parameters)
     {
-      var reward = parameters.Get<ReferenceRewardUniversal>(0);
+      if (parameters.Length > 0) (reward, counter) = (parameters.Get<ReferenceRewardUniversal>(0), parameters.Int(0));
       icon.sprite = ResourcesLoader.Load<Sprite>(reward.Icon);
       amount.text = reward.GetAmountString(Payer);
-      ShowState(parameters.Int(0));
+      ShowState(counter);
     }
 
     /// <summary>Shows the day's reward as taken.</summary>

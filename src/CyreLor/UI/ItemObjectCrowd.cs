@@ -16,12 +16,16 @@ namespace CyreLor.UI
     public int ID { get; set; }
     public UIItemType ItemType => UIItemType.ItemObject;
 
+    /// <summary>Takes its data and the list's toggle group; called again with no parameters, it redraws its data.</summary>
     public void Initialize(params object[] parameters)
     {
-      data = parameters.Get<Data>(0);
-      toggle.group = parameters.Get<ToggleGroup>(0);
+      if (parameters.Length > 0)
+      {
+        data = parameters.Get<Data>(0);
+        toggle.group = parameters.Get<ToggleGroup>(0);
+        toggle.onValueChanged.AddListener(on => { if (on) Event(Message.ItemClick, data); });
+      }
       icon.sprite = ResourcesLoader.Load<Sprite>(((ReferenceIcon)data.Reference).Icon);
-      toggle.onValueChanged.AddListener(on => { if (on) Event(Message.ItemClick, data); });
     }
 
     /// <summary>Turns its toggle on, or tells the window again when it is on already.</summary>

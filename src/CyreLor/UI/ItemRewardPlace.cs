@@ -23,7 +23,8 @@ namespace CyreLor.UI
 
     public void Initialize(params object[] parameters)
     {
-      referenceReward = parameters.Get<ReferenceRewardPlace>(0);
+      // Called again with no parameters, it redraws the reward it was given.
+      referenceReward = parameters.Get<ReferenceRewardPlace>(0) ?? referenceReward;
       // Shows a single place when MaxPlace is 0 or equals Place, else a range such as 4-10.
       place.text = referenceReward.MaxPlace == 0 || referenceReward.MaxPlace == referenceReward.Place ? referenceReward.Place.ToString() : referenceReward.Place + "-" + referenceReward.MaxPlace;
       place.color = referenceReward.Color;

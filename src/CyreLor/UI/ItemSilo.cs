@@ -12,13 +12,13 @@ namespace CyreLor.UI
     public int ID { get; set; }
     public UIItemType ItemType => UIItemType.ItemSilo;
     public RectTransform Rect => rectTransform;
+    private DataSilo silo;
 
-    /// <summary>Takes the level and the marker's number.</summary>
+    /// <summary>Takes the level and the marker's number; called again with no parameters, it redraws them.</summary>
     public void Initialize(params object[] parameters)
     {
-      var silo = parameters.Get<DataSilo>(0);
+      if (parameters.Length > 0) (silo, ID) = (parameters.Get<DataSilo>(0), parameters.Int(0));
       var silos = ReferenceType.Silos.GetDatas<DataSilos>();
-      ID = parameters.Int(0);
       number.SetText((ID + 1).ToString());
       reached.SetActive(silos.Items.IndexOf(silo) <= silos.CurrentLevel);
     }

@@ -27,11 +27,14 @@ namespace CyreLor.UI.FARM
       btnCollect.onClick.AddListener(Collect);
     }
 
-    /// <summary>Takes the place's number and, when known, its quest; otherwise the active quest at that number.</summary>
+    /// <summary>
+    /// Takes the place's number and, when known, its quest; otherwise the active quest at that
+    /// number. Called again with no parameters, it keeps its number.
+    /// </summary>
     public void Initialize(params object[] parameters)
     {
       var quests = ReferenceType.Quests.GetDatas<DataQuestsFarm>();
-      ID = parameters.Int(0);
+      if (parameters.Length > 0) ID = parameters.Int(0);
       if (quest != null) quest.OnChangedItem -= Show;
       quest = parameters.Get<DataQuestFarm>(0) ?? quests.GetItem<DataQuestFarm>(quests.ActiveItems[ID]);
       gameObject.SetActive(quest != null);
