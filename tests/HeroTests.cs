@@ -22,17 +22,19 @@ namespace CyreLor.Tests
   // Flappy-hero menu, hero skins, merge panel and splat result window.
   public class HeroTests
   {
-    TestAds ads;
+    Recorder heard;
+    List<string> shown;
     static T Data<T>(ReferenceType type, string id) where T : Data => type.GetData<T>(id);
 
-    // The statics a scene holds: data (profile class, references, saved JSON), UI, in-app, ads.
+    // The statics a scene holds: data (profile class, references, saved JSON), UI, in-app, ads of the skins' close and the result.
     void Scene(string profile, string saved, params ReferenceCollection[] refs)
     {
       Reset();
       if (saved != null) PlayerPrefs.SetString(DataManager.SaveKey, saved);
       Load(profile, refs);
       Add<UIManager>(); Add<InAppManager>();
-      StaticType.UI.AddSubscriber(ads = Add<TestAds>());
+      heard = new Recorder();
+      shown = Ads("shop_close", "result");
     }
 
     // A component on a child of the owner, set into the owner's field of that name.
@@ -85,7 +87,7 @@ namespace CyreLor.Tests
       void Build() { build.GetComponent<Button>().onClick.Invoke(); Run(0.5f); } // after the tween
 
       start.onClick.Invoke();
-      Assert.Contains(Message.ToBattle, ads.Heard);
+      Assert.Contains(heard, h => h.message == Message.ToBattle);
       Assert.Equal((true, false, "150"), (build.activeSelf, caption.activeSelf, cost.text));
       Build();
       Assert.Equal((1L, 40.0), (tower.Value, gold.Value));
@@ -161,7 +163,7 @@ namespace CyreLor.Tests
     {
       Skins();
       Request(Page.Base);
-      Assert.Empty(ads.Shown); // never shown, so not hidden
+      Assert.Empty(shown); // never shown, so not hidden
       Request(Page.Shop);
       Assert.Equal(new[] { "icons/C", "icons/A", "icons/B" }, Icons);
       Assert.Equal((true, "A", 0.5f), (root.GetChild(1).GetComponent<Toggle>().isOn, skinName.text, scroller.normalizedPosition.x));
@@ -185,11 +187,10 @@ namespace CyreLor.Tests
       Assert.Equal(new[] { "icons/B", "icons/C", "icons/A" }, Icons);
 
       Request(Page.Base);
-      ads.Watch();
-      Assert.Equal((1, Page.RemoveAds), (ads.Shown.Count, CurrentPage));
+      Assert.Equal((1, Page.RemoveAds), (shown.Count, CurrentPage));
       Request(Page.Shop);
       Request(Page.Base);
-      Assert.Equal(1, ads.Shown.Count); // once a day
+      Assert.Single(shown); // once a day
       Assert.Empty(EngineHost.Errors);
     }
 
@@ -208,7 +209,7 @@ namespace CyreLor.Tests
       Own(owned);
       Request(Page.Shop);
       Request(Page.Base);
-      Assert.Equal((0, Page.Base), (ads.Shown.Count, CurrentPage));
+      Assert.Equal((0, Page.Base), (shown.Count, CurrentPage));
     }
 
     [Fact]
@@ -260,19 +261,19 @@ namespace CyreLor.Tests
     {
       var next = Splat(false, out var texts);
       Assert.Equal(new[] { "main_level 6", "01:15", "42" }, texts.Select(text => text.text));
+      int NoAds() => heard.Count(h => h.message == Message.SetPage && h.parameters.Get<Page>(0) == Page.NoAds);
       for (int close = 1; close <= 3; close++)
       {
-        Assert.Equal(0, ads.Shown.Count);
+        Assert.Empty(shown);
         Request(Page.Result);
         next.onClick.Invoke();
         Assert.Equal(Page.Base, CurrentPage);
       }
-      ads.Watch();
-      Assert.Equal((1, Page.NoAds), (ads.Shown.Count, CurrentPage));
+      Assert.Equal((1, 1), (shown.Count, NoAds()));
 
+      Frame(); // the next ad loads
       for (int close = 4; close <= 6; close++) next.onClick.Invoke();
-      ads.Watch();
-      Assert.Equal((2, Page.Base), (ads.Shown.Count, CurrentPage)); // NoAds once a day
+      Assert.Equal((2, 1), (shown.Count, NoAds())); // NoAds once a day
       Assert.Empty(EngineHost.Errors);
     }
 
@@ -284,7 +285,7 @@ namespace CyreLor.Tests
       var next = Splat(cheat, out _);
       if (removeAds) Own("cyronor.rollandsplat.removeads");
       for (int close = 0; close < 3; close++) next.onClick.Invoke();
-      Assert.Equal((0.0, 0), (Data<DataResource>(ReferenceType.Resources, "resources.resultCloseCount").Value, ads.Shown.Count));
+      Assert.Equal((0.0, 0), (Data<DataResource>(ReferenceType.Resources, "resources.resultCloseCount").Value, shown.Count));
     }
   }
 }

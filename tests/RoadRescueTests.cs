@@ -205,9 +205,9 @@ namespace CyreLor.Tests
     public void ToHangarShowsAnInterstitialPastLevelTen(int completed, bool noAds, int shown)
     {
       Built(levels: 12, completed: completed);
-      var ads = new GameObject("ads").AddComponent<TestAds>();
+      var watched = Ads("Interstitial");
       Say(Message.ToHangar, noAds);
-      Assert.Equal(Enumerable.Repeat("Interstitial", shown), ads.Shown);
+      Assert.Equal(Enumerable.Repeat("Interstitial", shown), watched);
     }
 
     [Fact]

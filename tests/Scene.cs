@@ -62,6 +62,16 @@ namespace CyreLor.Tests
     public static Page CurrentPage => StaticType.UI.Instance<IUI>().CurrentPage;
     public static void Say(Message message, params object[] parameters) => StaticType.UI.Reaction(message, parameters);
     public static void Request(params object[] parameters) => Say(Message.RequestPage, parameters);
+
+    /// <summary>The ironSource provider on its SDK stand-in, an interstitial per placement, loaded; the list gets the placement of each ad watched.</summary>
+    public static List<string> Ads(params string[] placements)
+    {
+      var watched = new List<string>();
+      Add<AdsIronSource>(null, "iOSId", "key", "placements", placements.Select(id => new AdsBase.Placement { id = id, type = AdType.Interstitial }).ToList())
+        .OnAdsComplete = (id, result) => { if (result) watched.Add(id); };
+      EngineHost.Frame(); // the SDK loads
+      return watched;
+    }
   }
 
   /// <summary>Hears what the UI static passes on.</summary>
@@ -71,20 +81,5 @@ namespace CyreLor.Tests
     public Recorder() => StaticType.UI.AddSubscriber(this);
     public void Reaction(Message message, params object[] parameters) => Add((message, parameters));
     public List<object[]> Popups => this.Where(h => h.message == Message.NewPopup).Select(h => h.parameters).ToList();
-  }
-
-  /// <summary>An ad provider that keeps the placements it shows and watches a shown ad when the test says so (a real ad ends later); it also keeps what it hears.</summary>
-  class TestAds : StaticBehaviour, IADS
-  {
-    public override StaticType StaticType => StaticType.AdsIronSource;
-    public Action<string, bool> OnAdsComplete { get; set; }
-    public readonly List<string> Shown = new List<string>();
-    public readonly List<Message> Heard = new List<Message>();
-    Action<bool> pending;
-    public void Init() => Shown.Clear();
-    public bool AdAvailable(string placementId) => true;
-    public void ShowAds(string placementId, Action<bool> action = null) { Shown.Add(placementId); pending = action; }
-    public void Watch() => pending(true);
-    public override void Reaction(Message message, params object[] parameters) => Heard.Add(message);
   }
 }
