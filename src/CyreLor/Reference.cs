@@ -7,13 +7,15 @@ namespace CyreLor
   public interface IReference
   {
     string Id { get; }
+    int Order { get; }
   }
 
-  /// <summary>A piece of the game's configuration, named by its id; datas are made from references.</summary>
+  /// <summary>A piece of the game's configuration, named by its id and placed in its list by Order; datas are made from references.</summary>
   [Serializable]
   public class Reference : IReference
   {
     [field: SerializeField] public string Id { get; set; }
+    [field: SerializeField] public int Order { get; set; }
   }
 
   [Serializable]

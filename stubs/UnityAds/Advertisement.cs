@@ -1,7 +1,7 @@
 // Stand-in for the Unity Ads SDK (UnityEngine.Advertisements: Advertisement, ShowOptions,
-// ShowResult), not the real SDK. No ad is shown: initializing with a game id loads the game's
-// placements (and each loads again after a show), a show of a ready one reports Finished and of
-// one not ready Failed, on the next frame. The state lives on the SDK's object in the scene.
+// ShowResult), not the real SDK. No ad is shown: once initialized with a game id, every named
+// placement is ready, before and after a show; a show reports Finished when ready and Failed when
+// not, on the next frame. The state lives on the SDK's object in the scene.
 using System;
 using System.Collections.Generic;
 

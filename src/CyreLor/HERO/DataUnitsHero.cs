@@ -13,7 +13,6 @@ namespace CyreLor.HERO
     public class ReferenceUnitHero : ReferenceIcon
     {
         [field: SerializeField] public string Description { get; set; }
-        [field: SerializeField] public int Order { get; set; }
         [field: SerializeField] public string PurchaseId { get; set; }
         [field: SerializeField] public ReferencePriceResource Unlock { get; set; } = new ReferencePriceResource();
         [field: SerializeField] public bool Current { get; set; }

@@ -189,7 +189,7 @@ namespace CyreLor.HERO
                 {
                     if (((DataUnitHero)one).Available(this.Payer))
                     {
-                        return ((DataUnitHero)one).Reference.Order.CompareTo(((DataUnitHero)two).Reference.Order);
+                        return one.Reference.Order.CompareTo(two.Reference.Order);
                     }
                     return 1;
                 }
@@ -197,7 +197,7 @@ namespace CyreLor.HERO
                 {
                     return -1;
                 }
-                return ((DataUnitHero)one).Reference.Order.CompareTo(((DataUnitHero)two).Reference.Order);
+                return one.Reference.Order.CompareTo(two.Reference.Order);
             });
 
             for (int c = 0; c < skins.Count; c++)
