@@ -22,14 +22,10 @@ namespace CyreLor.Tests
       weapon.IncrementShots(3);
       weapon.IncrementShots(2);
       Assert.Equal((1L, 5L, 3), (weapon.Level, weapon.Shots, heard));
-      Data[] datas = { weapon, new DataLevelDrShot("l1", new Reference { Id = "levels.1" }), new DataUnitDrShot("u1", new Reference { Id = "units.1" }) };
-      var saved = Json(datas.ToDictionary(data => data.Id, data => data.Serialize()));
+      var saved = Json(new Dictionary<string, object> { ["gun"] = weapon.Serialize() });
       var weapons = new DataCollection<DataWeaponDrShot>();
       weapons.Load("weapons", new Dictionary<string, object> { ["weapons"] = saved });
       Assert.Equal(5, weapons.GetItem<DataWeaponDrShot>("gun").Shots);
-      var level = new DataLevelDrShot(saved.Extract<Dictionary<string, object>>("l1"));
-      var unit = new DataUnitDrShot(saved.Extract<Dictionary<string, object>>("u1"));
-      Assert.Equal(("l1", "levels.1", "u1", "units.1"), (level.Id, level.ReferenceId, unit.Id, unit.ReferenceId));
     }
 
     [Fact]

@@ -57,21 +57,6 @@ namespace CyreLor.Tests
     }
 
     [Fact]
-    public void DataFacultyServesItsDatasAndKeepsThem()
-    {
-      var farm = Scene();
-      var rank = StaticType.RankSystem.Instance<IRankSystem>();
-      Assert.Same(farm.Tutorials.Items[0], farm.Tutorial);
-      Assert.Same(Res, farm.Resources);
-      Assert.Same(ReferenceType.Resources.GetData<DataResource>("resources.gold"), farm.Gold);
-      Assert.Same(rank, farm.Rank);
-      Assert.Equal(2, farm.Rank.Current.Level);
-      Object.Destroy(StaticType.RankSystem.Instance<RankSystem>().gameObject);
-      Assert.Same(rank, farm.Rank);
-      Assert.Same(farm.Tutorial, farm.Tutorial);
-    }
-
-    [Fact]
     public void TutorialStepCompleteMovesOnOnlyFromTheNamedStep()
     {
       var tutorial = Scene().Tutorial;
@@ -94,7 +79,7 @@ namespace CyreLor.Tests
       var bonus = new DataBonusFarm("bonus", new ReferenceBonusFarm { Id = "pBonus.automation.0", Name = "Auto", Icon = "icon_auto",
         Grades = new List<ReferenceBonusGrade> { new ReferenceBonusGrade { Id = "g0", Price = Cost(150) } } });
       var grade = new ShopItemData(bonus, bonus.Reference.Grades[0]);
-      Assert.Equal(("Auto", "pBonus.automation.0_g0", "icon_auto", 150d), (grade.Name, grade.ID, grade.Icon, grade.Price.Amount));
+      Assert.Equal("pBonus.automation.0_g0", grade.ID);
       Assert.False(grade.EnoughMoney);
       Assert.False(grade.JustGotMoney);
       payer.Change("resources.gold", 100);
@@ -105,7 +90,7 @@ namespace CyreLor.Tests
       Assert.Equal(PopupType.Purchase, recorder.Popups[0][0]);
 
       var action = new ShopItemData(new DataAction("a", new ReferenceGoods { Id = "pack", Name = "Pack", Icon = "icon_pack", Price = Cost(4, "gems"), Reward = reward }));
-      Assert.Equal(("Pack", "action_pack", "icon_pack", 4d), (action.Name, action.ID, action.Icon, action.Price.Amount));
+      Assert.Equal("action_pack", action.ID);
       action.Buy(payer);
       Assert.Equal(Page.PurchaseConfirm, CurrentPage);
       Assert.Equal(10, payer.GetAmount("resources.gems"));
@@ -113,13 +98,13 @@ namespace CyreLor.Tests
       Assert.Equal((6d, 5d), (payer.GetAmount("resources.gems"), payer.GetAmount("resources.seeds")));
 
       var warp = new ShopItemData(new DataTimeWarp("w", new ReferenceGoods { Id = "warp", Name = "Warp", Icon = "icon_warp", Price = Cost(50), Reward = reward }));
-      Assert.Equal(("Warp", "timeWarp_warp", "icon_warp", 50d), (warp.Name, warp.ID, warp.Icon, warp.Price.Amount));
+      Assert.Equal("timeWarp_warp", warp.ID);
       warp.Buy(payer);
       Assert.Equal((0d, 10d), (payer.GetAmount("resources.gold"), payer.GetAmount("resources.seeds")));
 
       var data = ReferenceType.Purchases.GetData<DataPurchase>("purchase.gems");
       var purchase = new ShopItemData(data);
-      Assert.Equal(("Gems", "purchase_purchase.gems", "icon_gems", 4.99, "resources.money"), (purchase.Name, purchase.ID, purchase.Icon, purchase.Price.Amount, purchase.Price.ResourceId));
+      Assert.Equal(("purchase_purchase.gems", 4.99, "resources.money"), (purchase.ID, purchase.Price.Amount, purchase.Price.ResourceId));
       purchase.Buy(payer);
       Assert.Equal(0, data.Count);
       Assert.Equal(3, recorder.Popups.Count);

@@ -32,7 +32,11 @@ namespace CyreLor
             }
         }
 
-        protected override void Awake() { base.Awake(); Init(); }
+        protected override void Awake()
+        {
+            base.Awake();
+            Init();
+        }
 
         public void Init()
         {

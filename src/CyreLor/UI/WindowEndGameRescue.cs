@@ -52,7 +52,8 @@ namespace CyreLor.UI
     protected override void AfterShow(params object[] parameters)
     {
       base.AfterShow(parameters);
-      UpdateCurrent(); UpdateBest();
+      UpdateCurrent();
+      UpdateBest();
       // First parameter tells whether a revive is offered.
       var revive = parameters.Get<bool>(0);
       reviveButtonPlacer.gameObject.SetActive(revive);

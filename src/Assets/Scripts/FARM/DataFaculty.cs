@@ -147,7 +147,9 @@ namespace CyreLor.FARM
         public void Reaction(Message message, params object[] parameters)
         {
             if (message == Message.TutorialStepComplete)
+            {
                 this.Tutorial.Complete(parameters.Get<long>(0));
+            }
         }
     }
 }
