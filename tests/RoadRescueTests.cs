@@ -53,9 +53,9 @@ namespace CyreLor.Tests
       EngineHost.GetField<List<UnitResque>>(scene.Level.GetComponentsInChildren<SpawnResque>().Single(s => s.Team == 1), "spawned");
 
     [Fact]
-    public void RunGoesFromBaseThroughEveryStageToResult()
+    public void RunGoesFromBaseThroughEveryStageToResultAndTheNextBaseBuildsTheNextLevel()
     {
-      var scene = Built();
+      var scene = Built(levels: 2);
       var stages = EngineHost.GetField<List<Dictionary<string, List<GameObject>>>>(scene.Level, "instantiated");
       Assert.Equal(new[] { 5, 6, 7, 8, 9, 10 }, stages.Select(s => s["neutral"].Count));
       Assert.All(stages, s => Assert.Single(s["road"]));
@@ -82,6 +82,14 @@ namespace CyreLor.Tests
       Assert.Equal(10, scene.Units.Count);
       Assert.Equal(scene.Units[1], scene.Units[0].NextUnit);
       Assert.Same(scene.Level.GetLastBlock(5), EngineHost.GetField<Transform>(scene.CameraRig, "target")); // the last animal's place
+      var levels = ReferenceType.Scenes.GetDatas<DataLevels>();
+      Assert.True(levels.PreviousLevel.Completed && levels.PreviousLevel.Duration > 0);
+
+      var first = scene.Level;
+      Request(Page.Base);
+      EngineHost.Run(1);
+      Assert.Equal((2, 10), (levels.Current, scene.Units.Count));
+      Assert.True(first == null && scene.Level != null);
       Assert.Empty(EngineHost.Errors);
     }
 

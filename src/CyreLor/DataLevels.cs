@@ -32,6 +32,14 @@ namespace CyreLor
     public DataLevel(string id, IReference reference) : base(id, reference) { }
     public DataLevel(Dictionary<string, object> data) : base(data) { }
 
+    /// <summary>Marks the level passed in the given seconds.</summary>
+    public void Complete(float duration)
+    {
+      Completed = true;
+      Duration = duration;
+      Send();
+    }
+
     public override void Deserealize(Dictionary<string, object> data)
     {
       base.Deserealize(data);

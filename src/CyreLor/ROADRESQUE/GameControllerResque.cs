@@ -71,6 +71,7 @@ namespace CyreLor.ROADRESQUE
     /// fail.
     /// </summary>
     private int counts = 5;
+    private float startTime;
 
     private void StartGame(bool revive)
     {
@@ -86,6 +87,7 @@ namespace CyreLor.ROADRESQUE
       }
       else
       {
+        startTime = Time.time;
         foreach (UnitResque unit in currentUnits)
         {
           if (unit != null) unit.StartGame();
@@ -255,6 +257,7 @@ namespace CyreLor.ROADRESQUE
         {
           if (result)
           {
+            currentDataLevel.Complete(Time.time - startTime);
             UI.Reaction(Message.RequestPage, Page.Result, currentDataLevel);
           }
         }
