@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Store;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -93,6 +94,11 @@ namespace CyreLor.Tests
       Assert.Equal(new[] { true, true }, inter);
       Assert.Equal(new[] { false }, first);
       Assert.Equal(new[] { true }, second);
+
+      Object.Destroy(ads.gameObject);
+      var logs = EngineHost.Logs.Count;
+      IronSourceAds().ShowAds("int", first.Add); // not loaded yet: only the new provider's logic hears the failure
+      Assert.Single(EngineHost.Logs.Skip(logs), log => log.Contains("InterstitialAdShowFailedEvent"));
     }
 
     [Fact]

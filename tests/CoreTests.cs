@@ -25,7 +25,8 @@ namespace CyreLor.Tests
       var saved = Json(new Dictionary<string, object> { ["gun"] = weapon.Serialize() });
       var weapons = new DataCollection<DataWeaponDrShot>();
       weapons.Load("weapons", new Dictionary<string, object> { ["weapons"] = saved });
-      Assert.Equal(5, weapons.GetItem<DataWeaponDrShot>("gun").Shots);
+      var loaded = weapons.GetItem<DataWeaponDrShot>("gun");
+      Assert.Equal((1L, 5L), (loaded.Level, loaded.Shots));
     }
 
     [Fact]
@@ -199,6 +200,14 @@ namespace CyreLor.Tests
       Assert.Equal((true, false), (root.GetChild(0).GetChild(2).gameObject.activeSelf, root.GetChild(0).GetChild(3).gameObject.activeSelf));
       EngineHost.Run(0.3f);
       Assert.Equal(Page.Base, CurrentPage);
+
+      var counter = ReferenceType.RewardsCounter.GetData<DataRewardCounter>("rewards.counter.daily");
+      counter.Get();
+      counter.Get(); // every reward claimed
+      var next = Add<Button>();
+      Add<WindowDailyBonusCommon>(null, "pages", new[] { Page.DailyBonus }, "root", Add<RectTransform>(), "buttonGet", next);
+      Request(Page.DailyBonus);
+      Assert.False(next.interactable);
     }
 
     [Fact]

@@ -276,7 +276,8 @@ public class FarmWindowsTests
   public void WindowSunRunsTheBonusFasterAndHalvesTheIncomeWhenItEnds()
   {
     Scene();
-    var sun = Button(Window<WindowSun>(null, Permanent), "btnSun");
+    var window = Window<WindowSun>(null, Permanent);
+    var sun = Button(window, "btnSun");
     sun.onClick.Invoke();
     Assert.Equal(Page.BonusSun, CurrentPage);
     RT.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.sun").Buy(Res, false);
@@ -289,6 +290,15 @@ public class FarmWindowsTests
     Assert.Equal((0.5, Page.SunResult), (farm.Slots.IncomeMultiplier, CurrentPage));
     Say(Message.IncomeCollected, coin);
     Assert.Equal(0, sun.transform.childCount);
+
+    Run(10); // the first bonus's flips stop
+    var bonus = RT.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.sun");
+    bonus.Reference.Duration = 30;
+    bonus.Buy(Res, false);
+    var icon = Field<Image>(window, "sunIcon").transform;
+    var (flips, side) = (0, 1f);
+    for (int i = 0; i < 900; i++, Frame()) if (icon.localScale.x != side) (flips, side) = (flips + 1, icon.localScale.x);
+    Assert.InRange(flips, 1, 15); // one flip at most every 2 s
   }
 
   [Fact]

@@ -8,11 +8,11 @@ namespace CyreLor.Tests
   public class GridAutoLayoutTests
   {
     // Rect 420 x 300, padding left/right 10, top/bottom 20, spacing (8, 6), 4 columns.
-    // Width size: (420 - 2 * (10 + 10)) / 4 - (8 / 4 - 1) = 95 - 1 = 94.
-    // Height size: (300 - (20 + 20)) / maxRows - (6 / maxRows - 1); 4 rows: 65 - 0.5 = 64.5.
+    // Width size: (420 - 2 * (10 + 10)) / 4 - 8 * (4 - 1) / 4 = 95 - 6 = 89.
+    // Height size: (300 - (20 + 20)) / maxRows - 6 * (maxRows - 1) / maxRows; 4 rows: 65 - 4.5 = 60.5.
     [Theory]
-    [InlineData(-1, 94f)]
-    [InlineData(4, 64.5f)]
+    [InlineData(-1, 89f)]
+    [InlineData(4, 60.5f)]
     public void CellSizeIsSetOneFrameAfterStart(int maxRows, float expected)
     {
       EngineHost.Reset();

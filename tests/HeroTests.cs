@@ -116,6 +116,9 @@ namespace CyreLor.Tests
       Assert.Equal(Page.Base, CurrentPage); // back from pause the same day
       Start(PlayerPrefs.GetString(DataManager.SaveKey)); // saved on pause
       Assert.Equal(Page.Base, CurrentPage);
+      Data<DataLong>(ReferenceType.Longs, "longs.daily.days").Set(DateTime.Now.AddDays(1).DayOfYear); // a day number past today's, as from late last year
+      Pause(false);
+      Assert.Equal(Page.DailyBonus, CurrentPage);
     }
 
     const string RemoveAds = "zalrarel.citygangs.removeads", Offer = "zalrarel.citygangs.offers.ironman", Knight = "hero.knight";

@@ -135,10 +135,15 @@ namespace CyreLor.Tests
       EngineHost.Frame();
       Assert.True(car.position.x > x && car.Find("model").GetChild(0).name == "car(Clone)");
 
-      foreach (var unit in spawned.ToList()) unit.gameObject.SendMessage("OnTriggerEnter", Tagged("EndPoint"));
+      void EndAll() { foreach (var unit in spawned.ToList()) unit.gameObject.SendMessage("OnTriggerEnter", Tagged("EndPoint")); }
+      EndAll();
       Assert.Empty(spawned);
       EngineHost.Run(0.2f);
       Assert.Single(spawned);
+      EngineHost.Run(2.5f); // this run's last unit is out, its trailing waits go on
+      EndAll();
+      EngineHost.Run(1.7f);
+      Assert.Single(spawned); // the next run starts when this one ends
 
       var before = spawned.ToList();
       Request(Page.Base);

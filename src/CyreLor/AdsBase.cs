@@ -33,6 +33,13 @@ namespace CyreLor
             Init();
         }
 
+        /// <summary>The SDK's events are global: the logics of a provider that goes stop hearing them.</summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            foreach (var logic in logics.Values) logic.UnSubscribe();
+        }
+
         /// <summary>Makes the logic of each placement once and loads it.</summary>
         public virtual void Init()
         {

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace CyreLor
 {
     /// <summary>
-    /// Defaults to never ready, with Show and Load doing nothing. Subclasses override these for
-    /// each ad format.
+    /// Defaults to never ready, with Show, Load and UnSubscribe doing nothing. Subclasses override
+    /// these for each ad format.
     /// </summary>
     public class AdsLogicBase
     {
@@ -21,6 +21,11 @@ namespace CyreLor
         public virtual void Load(params object[] parameters)
         {
             
+        }
+
+        public virtual void UnSubscribe()
+        {
+
         }
     }
 }

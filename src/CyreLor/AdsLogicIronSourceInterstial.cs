@@ -6,9 +6,10 @@ namespace CyreLor
     public class AdsLogicIronSourceInterstial: AdsLogicIronSource
     {
         /// <summary>
-        /// Subscribes with no guard. Each instance adds its own handlers to the global SDK events.
+        /// Subscribes with no guard. Each instance adds its own handlers to the global SDK events
+        /// until its provider unsubscribes it.
         /// </summary>
-        public AdsLogicIronSourceInterstial(string placementId, string platformId, Action<bool> callback) : base(placementId, placementId, callback)
+        public AdsLogicIronSourceInterstial(string placementId, string platformId, Action<bool> callback) : base(placementId, platformId, callback)
         {
             Subscribe();
         }
@@ -24,7 +25,7 @@ namespace CyreLor
             IronSourceEvents.onInterstitialAdClosedEvent += InterstitialAdClosedEvent;
         }
 
-        private void UnSubscribe()
+        public override void UnSubscribe()
         {
             IronSourceEvents.onInterstitialAdReadyEvent -= InterstitialAdReadyEvent;
             IronSourceEvents.onInterstitialAdLoadFailedEvent -= InterstitialAdLoadFailedEvent;

@@ -10,7 +10,7 @@ namespace CyreLor
         /// <summary>
         /// Subscribes at construction, so SDK events reach this instance before its first Show.
         /// </summary>
-        public AdsLogicIronSourceRewarded(string placementId, string platformId, Action<bool> callback) : base(placementId, placementId, callback)
+        public AdsLogicIronSourceRewarded(string placementId, string platformId, Action<bool> callback) : base(placementId, platformId, callback)
         {
             Subscribe();
         }
@@ -57,8 +57,9 @@ namespace CyreLor
             IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
         }
 
-        private void UnSubscribe()
+        public override void UnSubscribe()
         {
+            subscribed = false;
             IronSourceEvents.onRewardedVideoAdOpenedEvent -= RewardedVideoAdOpenedEvent;
             IronSourceEvents.onRewardedVideoAdClosedEvent -= RewardedVideoAdClosedEvent;
             IronSourceEvents.onRewardedVideoAvailabilityChangedEvent -= RewardedVideoAvailabilityChangedEvent;

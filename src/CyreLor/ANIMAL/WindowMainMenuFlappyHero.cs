@@ -106,9 +106,9 @@ namespace CyreLor.ANIMAL
                 if (dailyCurrent == null) { dailyCurrent = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, dailyLongsId); }
                 if (dailyDaysBefore == null) { dailyDaysBefore = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, dailyDatesBeforeId); }
 
-                // DayOfYear restarts at 1 in January, so a stored value from late in the previous
-                // year keeps this false until that day number is passed again.
-                if (System.DateTime.Now.DayOfYear > dailyDaysBefore.Value)
+                // Any other day number than the stored one is a new day, also when DayOfYear has
+                // restarted at 1 in January.
+                if (System.DateTime.Now.DayOfYear != dailyDaysBefore.Value)
                 {
                     UI.Reaction(Message.RequestPage,Page.DailyBonus, Page.Base);
                 }

@@ -38,13 +38,15 @@ namespace CyreLor.DRSHOT
         {
             base.Deserealize(data);
             Shots = data.Extract<long>("shots");
+            Level = data.Extract<long>("level");
         }
 
         public override Dictionary<string, object> Serialize()
         {
             var data = base.Serialize();
-            // This is the same key Deserealize reads, so rename both together.
+            // These are the same keys Deserealize reads, so rename both together.
             data["shots"] = Shots;
+            data["level"] = Level;
             return data;
         }
     }

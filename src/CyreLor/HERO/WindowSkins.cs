@@ -206,6 +206,8 @@ namespace CyreLor.HERO
                 // currentItem stay in step.
                 this.skins[skins[c].Id].gameObject.transform.SetSiblingIndex(c);
             }
+            // The unit being watched keeps its place in the new order.
+            if (this.dataToPurchase != null) this.currentItem = skins.IndexOf(this.dataToPurchase);
         }
 
         private void OnSkinPurchaseTween()

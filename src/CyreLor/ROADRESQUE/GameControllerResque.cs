@@ -91,10 +91,9 @@ namespace CyreLor.ROADRESQUE
         foreach (UnitResque unit in currentUnits)
         {
           if (unit != null) unit.StartGame();
-          // This sits inside the unit loop, so the level is started once per unit, each time with
-          // a fresh clone of the reward.
-          if (currentLevel != null) currentLevel.StartGame(currentDataLevel.Reference.Reward.Clone());
         }
+        // The level is started once, with a fresh clone of the reward.
+        if (currentLevel != null) currentLevel.StartGame(currentDataLevel.Reference.Reward.Clone());
       }
     }
 
@@ -161,6 +160,9 @@ namespace CyreLor.ROADRESQUE
         if (prefab == null)
         {
           Debug.LogErrorFormat("Prefab of {0} is NULL: {1}", currentDataLevel.ReferenceId, pref);
+          // A later prepare tries the level again.
+          currentDataLevel = null;
+          begin = null;
           yield break;
         }
         currentLevel = Instantiate(prefab);
@@ -169,11 +171,10 @@ namespace CyreLor.ROADRESQUE
         currentLevel.Init();
 
         var index = UnityEngine.Random.Range(0, levelTextures.Count);
-        // Texture and fog are only applied when index is below Count - 1, so the last entry is
-        // never picked; with 4 textures, index 3 leaves the material unchanged.
-        if (levelTextures.Count - 1 > index)
+        // Texture and fog are only applied when their list has an entry at index.
+        if (levelTextures.Count > index)
           levelMaterial.mainTexture = levelTextures[index];
-        if (levelColors.Count - 1 > index)
+        if (levelColors.Count > index)
           RenderSettings.fogColor = levelColors[index];
       }
       
@@ -199,10 +200,10 @@ namespace CyreLor.ROADRESQUE
         int index = counts - i - 1;
         InitUnit(index, unit);
         Transform block = currentLevel.GetBlock(0, index);
+        unit.transform.rotation = block.rotation;
         // Each unit starts 5 units behind its block along its forward axis.
         unit.SetPosition(block.position - unit.transform.forward * 5f);
         unit.SetModel(Instantiate(animals.RandomElement()));
-        unit.transform.rotation = block.rotation;
         unit.Target = block;
         unit.CanMove = true;
         // Each new unit becomes NextUnit of the one added before it, linking the chain in list

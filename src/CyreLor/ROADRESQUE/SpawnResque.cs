@@ -102,6 +102,8 @@ namespace CyreLor.ROADRESQUE
                 }
             }
             spawnCoroutine = null;
+            // A lane that emptied while this run still waited gets its next run now.
+            if (spawned.Count == 0) Spawn();
         }
 
         private UnitResque SpawnUnit()

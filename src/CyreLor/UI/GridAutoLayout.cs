@@ -26,13 +26,13 @@ namespace CyreLor.UI
       float hor = gridLayout.padding.right + gridLayout.padding.left;
       // Horizontal padding is counted twice, while vertical padding is not.
       hor *= 2;
-      float widthSize = ((rect.rect.width - hor) / gridLayout.constraintCount) - ((gridLayout.spacing.x / gridLayout.constraintCount) - 1);
+      float widthSize = ((rect.rect.width - hor) / gridLayout.constraintCount) - ((gridLayout.spacing.x / gridLayout.constraintCount) * (gridLayout.constraintCount - 1));
       float size = widthSize;
       // With maxRows of zero or less only the width decides the size.
       if (maxRows > 0)
       {
         float vert = gridLayout.padding.top + gridLayout.padding.bottom;
-        float heightSize = ((rect.rect.height - vert) / maxRows) - ((gridLayout.spacing.y / maxRows) - 1);
+        float heightSize = ((rect.rect.height - vert) / maxRows) - ((gridLayout.spacing.y / maxRows) * (maxRows - 1));
         // The smaller of the two keeps cells square and inside both bounds.
         size = Mathf.Min(widthSize, heightSize);
       }

@@ -39,7 +39,7 @@ namespace CyreLor.UI
 
     private void OnDestroy()
     {
-      if (getter.Data != null)
+      if (getter != null && getter.Data != null)
       {
         getter.Data.OnChangedItem -= OnUpdateData;
       }

@@ -46,6 +46,8 @@ namespace CyreLor.UI
           // Each item gets the current counter so it can show its own state.
           items.Add(ExtensionMethods.Create<ItemDailyBonusCrowd>(UIItemType.ItemDailyBonus, root, rewardCounter.Counter, item));
         }
+        // Once every reward has been claimed there is nothing to get.
+        if (buttonGet != null) buttonGet.interactable = rewardCounter.Counter < items.Count;
 
       }
     }

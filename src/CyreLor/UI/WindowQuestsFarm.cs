@@ -100,8 +100,8 @@ namespace CyreLor.UI
                 }
                 else
                 {
-                    // A newly created item is not given the quest data here; only items reused on
-                    // later shows receive Initialize.
+                    // A newly created item gets its place number and takes the active quest at that
+                    // place itself; items reused on later shows are given their quest here.
                     item = UIItemType.ItemQuest.Create(itemsParent, i);
                     ((CyreLor.UI.FARM.ItemQuest)item).OnQuestCollected += OnQuestCollected;
                     items.Add(item);

@@ -58,10 +58,12 @@ namespace CyreLor.UI
 
 		private void UpdateSunBonus()
 		{
-			// Each call with time left starts another flip coroutine and resets the global tween
-			// speed to three times.
+			// The start-of-bonus work runs once, only on the transition from inactive to active.
 			if (bonusSun.Left > 0f)
 			{
+				if (bonusActiveSun)
+					return;
+
 				bonusActiveSun = true;
 				Sounds.Play(soundActivated);
 
@@ -88,10 +90,10 @@ namespace CyreLor.UI
 
 		private IEnumerator ScaleCoroutine()
 		{
-			while (true)
+			while (bonusActiveSun)
 			{
 				// Waits between 2 and 10 seconds; the icon mirrors horizontally while the bonus is
-				// on and resets afterwards.
+				// on, and resets and stops once it is off.
 				yield return new WaitForSeconds(2 + 8.GetRnd());
 
 				if (bonusActiveSun)

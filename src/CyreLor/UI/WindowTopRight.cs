@@ -85,6 +85,7 @@ namespace CyreLor.UI
 			if (Farm.ChainAdsRewardReady)
 			{
 				btnChainNotification.PlayAnimation(UIAnimationEvent.Enable);
+				ntfChainActive = true;
 			}
 
 			cropsNotification.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(Farm.LootBoxes.Owned.ToString());
@@ -141,11 +142,14 @@ namespace CyreLor.UI
 			});
 
 			// Only the first three active quests are checked; one completed quest is enough to pop
-			// the badge, once per completed quest found.
+			// the badge, once.
 			for (int i = 0; i < Mathf.Min(Farm.Quests.ActiveItems.Count, 3); i++)
 			{
-				if (!Farm.Quests.ActiveItems[i].IsNullOrEmpty() && Farm.Quests.GetItem<DataQuestFarm>(Farm.Quests.ActiveItems[i]).State == QuestState.Completed)
+				if (!ntfQuestsActive && !Farm.Quests.ActiveItems[i].IsNullOrEmpty() && Farm.Quests.GetItem<DataQuestFarm>(Farm.Quests.ActiveItems[i]).State == QuestState.Completed)
+				{
 					DelayedAction(0.5f, () => PopNotification(btnQuestsNotification));
+					ntfQuestsActive = true;
+				}
 			}
 		}
 
