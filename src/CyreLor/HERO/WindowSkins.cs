@@ -144,13 +144,13 @@ namespace CyreLor.HERO
                 var items = this.dataUnits.Items;
                 foreach (DataUnitHero item in items)
                 {
-                    var itemBin = ExtensionMethods.Create<UI.ItemObjectCrowd>(UIItemType.ItemObject, this.root, item, this.skinsToggleGroup);
+                    var skinItem = ExtensionMethods.Create<UI.ItemObjectCrowd>(UIItemType.ItemObject, this.root, item, this.skinsToggleGroup);
                     if (item.Current && this.skinNameText != null)
                     {
                         this.skinNameText.text = item.Reference.Name.Translate();
                     }
                     // Add throws on a duplicate Id, so unit Ids must be unique.
-                    this.skins.Add(item.Id, itemBin);
+                    this.skins.Add(item.Id, skinItem);
                 }
                 this.dragger.ItemCount = this.skins.Count;
             }
@@ -180,10 +180,10 @@ namespace CyreLor.HERO
 
         private void UpdateItemsOrders()
         {
-            var skins = this.dataUnits.Items;
+            var units = this.dataUnits.Items;
             // Available units come first, and each group is ordered by Reference.Order. Example:
             // available A(3), locked B(1), available C(2) gives C, A, B.
-            skins.Sort((one, two) =>
+            units.Sort((one, two) =>
             {
                 if (((DataUnitHero)two).Available(this.Payer))
                 {
@@ -200,14 +200,14 @@ namespace CyreLor.HERO
                 return one.Reference.Order.CompareTo(two.Reference.Order);
             });
 
-            for (int c = 0; c < skins.Count; c++)
+            for (int c = 0; c < units.Count; c++)
             {
                 // Sibling order is set to match the sorted list, so the on-screen order and
                 // currentItem stay in step.
-                this.skins[skins[c].Id].gameObject.transform.SetSiblingIndex(c);
+                this.skins[units[c].Id].gameObject.transform.SetSiblingIndex(c);
             }
             // The unit being watched keeps its place in the new order.
-            if (this.dataToPurchase != null) this.currentItem = skins.IndexOf(this.dataToPurchase);
+            if (this.dataToPurchase != null) this.currentItem = units.IndexOf(this.dataToPurchase);
         }
 
         private void OnSkinPurchaseTween()

@@ -45,8 +45,8 @@ namespace CyreLor.ROADRESQUE
         public void StartZoom()
         {
             // Jumps straight to the zoomed-out offset with no animation.
-            Vector3 vector3 = new Vector3(0, 0, zoomZ);
-            camera.transform.localPosition = vector3;
+            Vector3 position = new Vector3(0, 0, zoomZ);
+            camera.transform.localPosition = position;
         }
 
         public void SetZoom(bool reverse) {
@@ -60,20 +60,20 @@ namespace CyreLor.ROADRESQUE
         /// Interpolates local Z between 0 and z over time; reverse moves from 0 out to z, otherwise
         /// from z in to 0. With z = -10 and 3 s, 1.5 s in gives -5 either way.
         /// </summary>
-        private System.Collections.IEnumerator ZoomCoroutine(float time, float z, bool reverce)
+        private System.Collections.IEnumerator ZoomCoroutine(float time, float z, bool reverse)
         {
             float startTime = time;
             float startZ = z;
-            Vector3 vector3 = new Vector3(0, 0, z);
+            Vector3 position = new Vector3(0, 0, z);
             while (time > 0)
             {
                 // The last frame can overshoot below zero, so the final position may land slightly
                 // past the endpoint rather than exactly on it.
                 time -= Time.deltaTime;
-                float t = reverce ? 1 - (time / startTime) : time / startTime;
+                float t = reverse ? 1 - (time / startTime) : time / startTime;
                 z = t * startZ;
-                vector3.z = z;
-                camera.transform.localPosition = vector3;
+                position.z = z;
+                camera.transform.localPosition = position;
                 yield return null;
             }            
         }

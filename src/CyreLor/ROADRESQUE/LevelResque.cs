@@ -141,8 +141,8 @@ namespace CyreLor.ROADRESQUE
         }
 
         public Transform GetLastBlock(int block) {
-            var n = instantiated[block]["neutral"];
-            return n[n.Count - 1].transform.Find("target_point");
+            var neutrals = instantiated[block]["neutral"];
+            return neutrals[neutrals.Count - 1].transform.Find("target_point");
         }
 
         /// <summary>

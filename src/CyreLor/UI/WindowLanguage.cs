@@ -45,7 +45,7 @@ namespace CyreLor.UI
                 }
                 // A copy of i is captured so each listener keeps its own index rather than the
                 // loop's final value.
-                int ii = i;
+                int index = i;
 
                 string lang = langs[i].ToString();
                 // These two enum values are mapped to other translation keys, so their buttons
@@ -62,7 +62,7 @@ namespace CyreLor.UI
                 button.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().SetText(("language_" + lang).Translate());
                 // Reused buttons would otherwise pile up listeners from earlier shows.
                 button.onClick.RemoveAllListeners();
-                button.onClick.AddListener(() => OnPick(ii));
+                button.onClick.AddListener(() => OnPick(index));
             }
         }
 

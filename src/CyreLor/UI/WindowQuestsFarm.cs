@@ -68,8 +68,8 @@ namespace CyreLor.UI
                 // Checker i is lit once the streak value exceeds i, e.g. value 3 lights checkers 0
                 // to 2.
                 checkers[i].color = data.Value > i ? new Color(62f / 255f, 188f / 255f, 73f / 255f) : new Color(236f / 255f, 229f / 255f, 213f / 255f);
-                Image i2 = checkers[i].rectTransform.GetChild(0).GetComponent<Image>();
-                i2.color = UTTools.UTToolBox.SetAlpha(i2.color, (data.Value > i ? 1f : 0.12f));
+                Image checkerIcon = checkers[i].rectTransform.GetChild(0).GetComponent<Image>();
+                checkerIcon.color = UTTools.UTToolBox.SetAlpha(checkerIcon.color, (data.Value > i ? 1f : 0.12f));
             }
             rainbowButton.interactable = data.Value > 8;
             rainbowBgr.color = data.Value > 8 ? new Color(62f / 255f, 188f / 255f, 73f / 255f) : new Color(236f / 255f, 229f / 255f, 213f / 255f);

@@ -31,10 +31,10 @@ namespace CyreLor.UI
     protected override void AfterShow(params object[] parameters)
     {
       base.AfterShow(parameters);
-      ApdateData();
+      UpdateData();
     }
 
-    private void ApdateData()
+    private void UpdateData()
     {
       // Labels are translated keys followed by the value.
       if (userIdText != null) userIdText.text = "c_id".Translate() + ": " + DataStringUserId.Value;

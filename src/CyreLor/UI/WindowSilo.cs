@@ -25,11 +25,11 @@ namespace CyreLor.UI
         [SerializeField] [SoundMixerSelector(SoundMixer.UI, SoundMixer.Effect)] private int soundLevelUp = -1;
 
         private DataSilos silos;
-        private ISoundSettings sss;
+        private ISoundSettings soundSettings;
         /// <summary>
         /// The sound settings component is looked up once and cached.
         /// </summary>
-        private ISoundSettings SSS => sss == null ? sss = this.GetComponent<SoundSettingsSimple>() : sss;
+        private ISoundSettings SoundSettings => soundSettings == null ? soundSettings = this.GetComponent<SoundSettingsSimple>() : soundSettings;
         private List<IUIItemRect> items = new List<IUIItemRect>();
         private CyreLor.FARM.DataFaculty farm;
         private CyreLor.FARM.DataFaculty Farm => farm == null ? farm = ReferenceType.Farm.GetDatas<CyreLor.FARM.DataFaculty>() : farm;
@@ -44,19 +44,19 @@ namespace CyreLor.UI
             btnClose.onClick.AddListener(() => StaticType.UI.Reaction(Message.RequestPage, Page.Base));
             btnUpgrade.onClick.AddListener(() => Upgrade());
             btnUpgrade.gameObject.SetActive(!silos.MaxLevel);
-            // num counts only level-up entries, so markers are numbered 0.. independently of the
-            // full level list.
-            int num = -1;
+            // markerIndex counts only level-up entries, so markers are numbered 0.. independently of
+            // the full level list.
+            int markerIndex = -1;
             IUIItemRect item = null;
             for (int i = 0; i < silos.Items.Count; i++)
             {
                 if(((DataSilo)silos.Items[i]).Reference.LevelUp)
                 {
-                    num++;
+                    markerIndex++;
                     item = (IUIItemRect)UIItemType.ItemSilo.Create(levelsParent, items.Count, (DataSilo)silos.Items[i]);
-                    // X position spacing grows with num: e.g. num 0 at 50, num 1 at 50 + 150 =
-                    // 200, num 2 at 50 + 2*155 = 360.
-                    item.Rect.anchoredPosition = new Vector2(50 + (200 - (11 - num) * 5) * num, -75);
+                    // X position spacing grows with markerIndex: e.g. markerIndex 0 at 50, markerIndex 1
+                    // at 50 + 150 = 200, markerIndex 2 at 50 + 2*155 = 360.
+                    item.Rect.anchoredPosition = new Vector2(50 + (200 - (11 - markerIndex) * 5) * markerIndex, -75);
                     items.Add(item);
                 }
             }
@@ -92,15 +92,15 @@ namespace CyreLor.UI
                 
             }
 
-            int num = -1;
+            int markerIndex = -1;
             for (int i = 0; i < silos.Items.Count; i++)
             {
                 if(((DataSilo)silos.Items[i]).Reference.LevelUp)
                 {
-                    num++;
-                    // Same level-up filter as Init, so num lines up with the markers created
-                    // there.
-                    items[num].Initialize((DataSilo)silos.Items[i], num);
+                    markerIndex++;
+                    // Same level-up filter as Init, so markerIndex lines up with the markers
+                    // created there.
+                    items[markerIndex].Initialize((DataSilo)silos.Items[i], markerIndex);
                 }
             }
         }

@@ -254,9 +254,9 @@ namespace CyreLor.UI
 
 				case Message.TutorialStepComplete:
 
-					long step0 = parameters.Get<long>(0);
+					long completedStep = parameters.Get<long>(0);
 
-					switch (step0)
+					switch (completedStep)
 					{
 						case 7:
 
