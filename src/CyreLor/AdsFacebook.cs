@@ -74,12 +74,8 @@ namespace CyreLor
             // action is notified.
             ads.OnAdsComplete = (placeId, result) =>
             {
-                Action<string, bool> onAdsComplete;
-                // Copied to a local so the null check and the call see the same delegate.
-                if ((onAdsComplete = OnAdsComplete) != null)
-                    onAdsComplete(placeId, result);
-                if (action != null)
-                    action(result);
+                OnAdsComplete?.Invoke(placeId, result);
+                action?.Invoke(result);
             };
             // In the editor nothing is shown, and no completion is reported from here.
             if (!Application.isEditor)

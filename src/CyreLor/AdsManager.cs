@@ -61,11 +61,8 @@ namespace CyreLor
             // first caller's action.
             placement.OnAdsComplete = (placeId, result) =>
             {
-                Action<string, bool> onAdsComplete;
-                if ((onAdsComplete = OnAdsComplete) != null)
-                    onAdsComplete(placeId, result);
-                if (action != null)
-                    action(result);
+                OnAdsComplete?.Invoke(placeId, result);
+                action?.Invoke(result);
             };
             placement.Show();
         }

@@ -25,8 +25,8 @@ namespace CyreLor.FARM
         {
             Dictionary<string, object> dictionary = base.Serialize();
             // These keys must match the ones read in Deserealize.
-            dictionary["completed"] = (object) this.completed;
-            dictionary["targetAmount"] = (object) this.TargetAmount;
+            dictionary["completed"] = this.completed;
+            dictionary["targetAmount"] = this.TargetAmount;
             return dictionary;
         }
 

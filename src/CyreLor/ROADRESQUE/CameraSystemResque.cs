@@ -45,8 +45,7 @@ namespace CyreLor.ROADRESQUE
         public void StartZoom()
         {
             // Jumps straight to the zoomed-out offset with no animation.
-            Vector3 position = new Vector3(0, 0, zoomZ);
-            camera.transform.localPosition = position;
+            camera.transform.localPosition = new Vector3(0, 0, zoomZ);
         }
 
         public void SetZoom(bool reverse) {

@@ -155,11 +155,10 @@ namespace CyreLor.ROADRESQUE
           Destroy(currentLevel.gameObject);
         }
         
-        string pref = currentDataLevel.Reference.Prefab;
         var prefab = ResourcesLoader.Load<LevelResque>(currentDataLevel.Reference.Prefab);
         if (prefab == null)
         {
-          Debug.LogErrorFormat("Prefab of {0} is NULL: {1}", currentDataLevel.ReferenceId, pref);
+          Debug.LogErrorFormat("Prefab of {0} is NULL: {1}", currentDataLevel.ReferenceId, currentDataLevel.Reference.Prefab);
           // A later prepare tries the level again.
           currentDataLevel = null;
           begin = null;

@@ -36,7 +36,7 @@ namespace CyreLor.UI
         rewardCounter = GetData<DataRewardCounter>(ReferenceType.RewardsCounter, dataRewardCounterId);
         if (text != null) text.text = rewardCounter.Counter + "/" + rewardCounter.Reference.Rewards.Items.Count;
         // Progress is Counter over reward count: 3 of 7 gives about 0.43.
-        if (slider != null) slider.value = (float)rewardCounter.Counter / (float)rewardCounter.Reference.Rewards.Items.Count;
+        if (slider != null) slider.value = (float)rewardCounter.Counter / rewardCounter.Reference.Rewards.Items.Count;
         if (items == null)
         {
           items = new List<ItemDailyBonusCrowd>();

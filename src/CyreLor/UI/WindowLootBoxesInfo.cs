@@ -31,7 +31,6 @@ namespace CyreLor.UI
                 commonTexts[i].color = goldenTexts[i].color = Farm.Plants.Reference.plantRaritiesColors[i];
             }
             
-            List<ReferenceRewardWeight> items = new List<ReferenceRewardWeight>();
             ReferenceLootBox reference = (ReferenceLootBox)lootBoxCommon.Reference;
             for (int i = 0; i < commonValues.Count; i++)
             {
@@ -41,7 +40,6 @@ namespace CyreLor.UI
                 commonValues[i].color = Farm.Plants.Reference.plantRaritiesColors[i];
             }
 
-            items.Clear();
             reference = (ReferenceLootBox)lootBoxGolden.Reference;
             for (int i = 0; i < goldenValues.Count; i++)
             {

@@ -97,7 +97,7 @@ namespace CyreLor.UI
 				yield return new WaitForSeconds(2 + 8.GetRnd());
 
 				if (bonusActiveSun)
-					sunIcon.transform.localScale = new Vector3(1f * -sunIcon.transform.localScale.x, sunIcon.transform.localScale.y, 1f);
+					sunIcon.transform.localScale = new Vector3(-sunIcon.transform.localScale.x, sunIcon.transform.localScale.y, 1f);
 				else sunIcon.transform.localScale = Vector3.one;
 			}
 		}
